@@ -1,0 +1,10 @@
+public enum ChoiceItem
+{
+    A,
+    B,
+    C,
+    D,
+    E,
+    F,
+    X
+}

@@ -1,0 +1,1 @@
+public enum PhoneType {a,b}

@@ -1,0 +1,21 @@
+public enum ServerEventName
+{
+    login,
+    verificationCode,
+    verification,
+    register,
+    getPlayUrl,
+    getPlayList,
+    getLoginState,
+    getMessageCode,
+    changePassword,
+    updateCompleted,
+    saveFeedBack,
+    getFeedBack,
+    saveVideoInfo,
+    getVideoInfoList,
+    UnknowEvent,
+    weixinPrePay,
+    aliPrePay
+
+}

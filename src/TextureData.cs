@@ -1,0 +1,5 @@
+using UnityEngine;
+public class TextureData {
+    public string path;
+    public Texture2D texture2d;
+}

@@ -1,0 +1,6 @@
+public enum VideoDrag
+{
+    light,
+    audio,
+    nil
+}

@@ -1,0 +1,9 @@
+public enum VideoState
+{
+    inited,
+    play,
+    wait,
+    pause,
+    replay,
+    stop
+}
