@@ -152,6 +152,7 @@ public class CheckUpdate : MonoBehaviour
 			Debug.Log ("新版本信息错误");
 		}
 
+		versionmsg = newVersion.VersionInfo;
 		float oldversion = 0f;
 		float newversion = 0f;
 		if ( !string.IsNullOrEmpty( oldVersion.Version ))
@@ -436,11 +437,13 @@ public class CheckUpdate : MonoBehaviour
 			index ++;
 		}
 		state = CheckUpdateState.inited;
+		LoadJson.inited = false;
 		speedstr = "数据已更新";
 		loadinfo.text = speedstr;
 		yield return new WaitForSeconds (1);
 
 		CloseUpdate();
+		NewMessage.Show();
 	}    
 
     public static bool InstallAPK(string path)

@@ -4,12 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-public enum CoursesItemType
-{
-    Y_X,//已选中
-    Y,//已学
-}
-
 public class CoursesScrollView : MonoBehaviour
 {
     public ScrollRect scrollView;

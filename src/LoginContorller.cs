@@ -1,3 +1,4 @@
+using LuaFramework;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
@@ -335,6 +336,7 @@ public class LoginContorller : MonoBehaviour
 
         if (userdata.state == 0)
         {
+            Cache.userData = userdata;
             LoginToComplete();
         }
         else

@@ -1,3 +1,4 @@
+using LuaFramework;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

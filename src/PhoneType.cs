@@ -1,1 +1,1 @@
-public enum PhoneType {a,b}
+public enum PhoneType {Register,Forget}

@@ -26,6 +26,7 @@ public class ResourceManager1 {
             }
             return;
         }
+        Main.Instance.StartCoroutine(WaitLoad(path, cb));
     }
 
     static IEnumerator WaitLoad(string fileName, LoadCallBack cb) {

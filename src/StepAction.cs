@@ -210,13 +210,13 @@ public class StepAction
     }
     /// <summary>
     /// NextStep holds entries separated by '|', each written as choice:StepID. Only the first entry
-    /// that fits is shown, because each branch breaks.
+    /// that fits is shown, because each branch returns it; null when none fits.
     /// </summary>
-    public static void NetStep(StepInfo info, Transform tf, string Choice="X")
+    public static StepInfo NetStep(StepInfo info, Transform tf, string Choice="X")
     {
         if (string.IsNullOrEmpty(info.NextStep))
         {
-            return;
+            return null;
         }
         else
         {
@@ -233,22 +233,23 @@ public class StepAction
                 {
                     StepInfo tempInfo = SearchStepInfoByID(optionContent[1]);
                     ShowStep(tempInfo, tf);
-                    break;
+                    return tempInfo;
                 }
                 else if (Choice==optionContent[0])
                 {
                     StepInfo tempInfo = SearchStepInfoByID(optionContent[1]);
                     ShowStep(tempInfo, tf);
-                    break;
+                    return tempInfo;
                 }
                 else if (optionContent.Length == 1)
                 {
                     StepInfo tempInfo = SearchStepInfoByID(info.NextStep);
                     ShowStep(tempInfo, tf);
-                    break;
+                    return tempInfo;
                 }
             }
         }
+        return null;
     }
 }
 

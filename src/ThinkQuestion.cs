@@ -151,7 +151,7 @@ public class ThinkQuestion : MonoBehaviour
 
     public void NextOption(int indext)
     {
-        if (indext >= List_Item.Count) //说明所有的选项已经时间完了，现在该开始计时思考题目了
+        if (indext > List_Item.Count) //说明所有的选项已经时间完了，现在该开始计时思考题目了
         {
             isStartCounting = true;   
         }

@@ -1,3 +1,4 @@
+using LuaFramework;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -63,7 +64,7 @@ public class VideoManager : VideoManagerBase
         answer = transform.Find("Scroll View/Content/Image/answer").GetComponent<Button>();
         answer.onClick.AddListener(()=> {
             SetState(VideoState.pause);
-            var obj = UIBase.Show("DoExercise",null);
+            var obj = UIBase.Show("DoExercise", AppManager.instance.FullScreen.transform);
             var tras = obj.transform.GetComponent<RectTransform>();
             tras.anchoredPosition = new Vector2(0,0);
             tras.sizeDelta = Vector2.zero;

@@ -1,3 +1,4 @@
+using LuaFramework;
 using UnityEngine;
 
 public class VideoManager1 : MonoBehaviour

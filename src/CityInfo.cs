@@ -1,0 +1,5 @@
+[System.Serializable]
+public class CityInfo
+{
+    public string citysName;
+}

@@ -1,0 +1,116 @@
+/*
+ * Stand-in for Unity's Instantiate: deep-copies an object tree and its components' serialized
+ * fields (public or [SerializeField]); references inside the copied tree point at the copy,
+ * [Serializable] values are copied, runtime event listeners are not.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        static readonly object Skip = new object();
+
+        internal static GameObject Clone(GameObject source, Transform parent, bool worldSpace)
+        {
+            Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+            GameObject copy = CopyTree(source, map, pairs);
+            foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
+            copy.name = source.name + "(Clone)";
+            if (parent != null)
+            {
+                Vector3 world = copy.transform.position;
+                copy.transform.parentField = parent;
+                parent.children.Add(copy.transform);
+                if (worldSpace) copy.transform.position = world;
+                if (parent.gameObject.isPrefab) return copy;
+            }
+            Engine.Enter(copy);
+            return copy;
+        }
+
+        static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
+        {
+            GameObject dst = new GameObject(src.name, true, src.transform is RectTransform);
+            dst.activeSelfField = src.activeSelfField;
+            dst.tag = src.tag;
+            dst.layer = src.layer;
+            map[src] = dst;
+            foreach (Component c in src.components)
+            {
+                if (c.destroyed) continue;
+                Component d = c is Transform ? dst.transform : (Component)Activator.CreateInstance(c.GetType());
+                if (!(c is Transform))
+                {
+                    d.gameObjectField = dst;
+                    dst.components.Add(d);
+                }
+                map[c] = d;
+                pairs.Add(new KeyValuePair<Component, Component>(c, d));
+            }
+            foreach (Transform child in src.transform.children)
+            {
+                if (child.destroyed) continue;
+                GameObject cc = CopyTree(child.gameObject, map, pairs);
+                cc.transform.parentField = dst.transform;
+                dst.transform.children.Add(cc.transform);
+            }
+            return dst;
+        }
+
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(CompilerGeneratedAttribute)))
+                        yield return f;
+        }
+
+        static void CopyFields(object src, object dst, Dictionary<object, object> map)
+        {
+            foreach (FieldInfo f in SerializedFields(src.GetType()))
+            {
+                object v = CopyValue(f.GetValue(src), f.FieldType, map, 0);
+                if (v != Skip) f.SetValue(dst, v);
+            }
+        }
+
+        static object CopyValue(object v, Type type, Dictionary<object, object> map, int depth)
+        {
+            if (v == null) return null;
+            if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
+            if (v is UnityEventBase) return Activator.CreateInstance(v.GetType());
+            Type t = v.GetType();
+            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
+            if (depth > 8 || v is Delegate) return Skip;
+            if (v is Array arr)
+            {
+                Array a = Array.CreateInstance(t.GetElementType(), arr.Length);
+                for (int i = 0; i < arr.Length; i++) a.SetValue(Unskip(CopyValue(arr.GetValue(i), t.GetElementType(), map, depth + 1)), i);
+                return a;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList list = (IList)Activator.CreateInstance(t);
+                foreach (object e in (IList)v) list.Add(Unskip(CopyValue(e, t.GetGenericArguments()[0], map, depth + 1)));
+                return list;
+            }
+            if (!t.IsDefined(typeof(SerializableAttribute), false)) return Skip;
+            object copy = RuntimeHelpers.GetUninitializedObject(t);
+            foreach (FieldInfo f in SerializedFields(t))
+            {
+                object fv = CopyValue(f.GetValue(v), f.FieldType, map, depth + 1);
+                if (fv != Skip) f.SetValue(copy, fv);
+            }
+            return copy;
+        }
+
+        static object Unskip(object v) { return v == Skip ? null : v; }
+    }
+}

@@ -1,0 +1,128 @@
+/*
+ * Runs the app as the player does, against the server stand-in started in this process: the app's
+ * socket and its HTTP calls (through http_proxy) reach it; each Start begins a new phone session.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Harness
+{
+    public static readonly string Root = FindRoot();
+    public static readonly AppServer Server;
+    public static readonly StringWriter ServerLog = new StringWriter();
+    public static readonly List<string> Log = new List<string>();
+    static readonly string Persistent = Path.Combine(Path.GetTempPath(), "app-tests-" + Environment.ProcessId);
+
+    static Harness()
+    {
+        Server = new AppServer(new ServerSettings
+        {
+            TcpPort = 0, HttpPort = 0,
+            FilesDir = Path.Combine(Root, "stubs/Server/files"), TablesDir = Path.Combine(Root, "src/StreamingAssets/data")
+        });
+        Server.Log = TextWriter.Synchronized(ServerLog);
+        Server.Start();
+        Environment.SetEnvironmentVariable("APP_SERVER", "127.0.0.1:" + Server.TcpPort);
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.HttpPort);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Persistent);
+        Debug.Logged += line => { lock (Log) Log.Add(line); };
+    }
+
+    static string FindRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "stubs"))) dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+
+    /// <summary>Starts the app as on a phone; fresh wipes its saved data first.</summary>
+    public static Player Start(bool fresh = true, float seconds = 0)
+    {
+        Engine.Reset();
+        foreach (var f in new[] { typeof(EventDispatcher).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static) }) f.SetValue(null, null);
+        Main.formList.Clear();
+        VideoList.datalist.Clear();
+        VideoListItem.list.Clear();
+        LoginContorller.versionlist.Clear();
+        Cache.userData = null;
+        MainForm.valuechange = false;
+        VideoList.serverinfo = null;
+        LoadJson.inited = false;
+        if (fresh && Directory.Exists(Persistent)) Directory.Delete(Persistent, true);
+        lock (Log) Log.Clear();
+        Engine.Boot(typeof(AppManager).Assembly);
+        Player player = new Player(TextWriter.Null, false);
+        if (seconds > 0) WaitFor(() => false, seconds);
+        return player;
+    }
+
+    /// <summary>Runs frames (with real time for the server to answer) until the condition holds.</summary>
+    public static bool WaitFor(Func<bool> condition, float seconds = 10)
+    {
+        DateTime end = DateTime.Now.AddSeconds(seconds);
+        while (DateTime.Now < end)
+        {
+            if (condition()) return true;
+            Engine.Step(1f / 60);
+            Thread.Sleep(1);
+        }
+        return condition();
+    }
+
+    /// <summary>Starts the app and waits until the update check has led to the login screen.</summary>
+    public static Player AtLogin()
+    {
+        Player p = Start();
+        Assert.True(WaitFor(() => Active("Canvas/panel_start") && GameObject.Find("UpdateForm(Clone)") == null));
+        return p;
+    }
+
+    public static bool Active(string path) { return Player.Find(path) != null; }
+    public static string Text(string path) { return Player.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+    public static bool Logged(string text) { lock (Log) return Log.Any(l => l.Contains(text)); }
+    public static bool Tip(string text)
+    {
+        return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>()).Any(t => t.transform.parent.name.StartsWith("tips") && t.text == text);
+    }
+
+    /// <summary>The last SMS code the server sent to the phone.</summary>
+    public static string Code(string phone)
+    {
+        return Regex.Matches(ServerLog.ToString(), "验证码 " + phone + ": (\\d+)").Cast<Match>().Last().Groups[1].Value;
+    }
+
+    public const string Pwd = "Canvas/panel_start/Content/Login_password/";
+    public const string Sms = "Canvas/panel_start/Content/Login_code/";
+
+    /// <summary>Registers a phone account through the server as the register screen does.</summary>
+    public static void Register(Player p, string phone, string password)
+    {
+        p.Execute("click " + Pwd + "Button_register");
+        string view = Pwd + "register(Clone)/";
+        WaitFor(() => Active(view + "Button_ok"));
+        p.Execute("type " + view + "InputField_phone " + phone);
+        p.Execute("click " + view + "InputField_code/Button_Get");
+        Assert.True(WaitFor(() => ServerLog.ToString().Contains("验证码 " + phone)));
+        p.Execute("type " + view + "InputField_code " + Code(phone));
+        p.Execute("type " + view + "InputField_password " + password);
+        p.Execute("click " + view + "Button_ok");
+        Assert.True(WaitFor(() => !Active(Pwd + "register(Clone)")));
+    }
+
+    /// <summary>Logs in with a phone and password from the login screen.</summary>
+    public static void Login(Player p, string phone, string password)
+    {
+        p.Execute("type " + Pwd + "InputField_phone " + phone);
+        p.Execute("type " + Pwd + "InputField_code " + password);
+        p.Execute("click " + Pwd + "Button_Login");
+    }
+}
