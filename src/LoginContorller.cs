@@ -253,6 +253,10 @@ public class LoginContorller : MonoBehaviour
     //登录验证
     public void LoginVerify(EventBase eb)
     {
+        if (!gameObject.activeInHierarchy)
+        {
+            return;
+        }
         string json = eb.eventValue.ToString();
         UserData data = JsonUtility.FromJson<UserData>(json);
         Debug.Log("eb.eventValue.ToString()=" + json);

@@ -161,20 +161,9 @@ namespace UnityEngine
             {
                 JToken v = o[f.Name];
                 if (v != null && v.Type != JTokenType.Null) f.SetValue(result, Read(v, f.FieldType));
-                else if (f.GetValue(result) == null) f.SetValue(result, Empty(f.FieldType));
+                else if (f.GetValue(result) == null) f.SetValue(result, Cloner.Empty(f.FieldType));
             }
             return result;
-        }
-
-        static bool Serializable(Type t) { return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsPrimitive; }
-
-        static object Empty(Type t)
-        {
-            if (t == typeof(string)) return string.Empty;
-            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-            if (Serializable(t) && !t.IsValueType) return ReadObject(new JObject(), t);
-            return null;
         }
 
         static object Read(JToken v, Type t)
@@ -189,7 +178,7 @@ namespace UnityEngine
                 list.CopyTo(a, 0);
                 return a;
             }
-            if (v is JObject o) return Serializable(t) ? ReadObject(o, t) : null;
+            if (v is JObject o) return Cloner.IsSerializable(t) ? ReadObject(o, t) : null;
             try { return v.ToObject(t); }
             catch (Exception) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
         }

@@ -64,6 +64,33 @@ namespace UnityEngine
             return dst;
         }
 
+        /// <summary>A class Unity serializes by value: [Serializable] and not the framework's own.</summary>
+        internal static bool IsSerializable(Type t)
+        {
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsPrimitive && !typeof(Delegate).IsAssignableFrom(t)
+                && !(t.Namespace ?? "").StartsWith("System");
+        }
+
+        /// <summary>What Unity puts in a serialized field that holds nothing: "", an empty list or array,
+        /// a new [Serializable] object.</summary>
+        internal static object Empty(Type t, int depth = 0)
+        {
+            if (t == typeof(string)) return string.Empty;
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (!IsSerializable(t) || t.IsValueType || depth > 8) return null;
+            object o = Activator.CreateInstance(t, true);
+            FillEmpty(o, depth + 1);
+            return o;
+        }
+
+        /// <summary>Fills the null serialized fields of a new component or [Serializable] object.</summary>
+        internal static void FillEmpty(object o, int depth = 0)
+        {
+            foreach (FieldInfo f in SerializedFields(o.GetType()))
+                if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, Empty(f.FieldType, depth));
+        }
+
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -101,7 +128,7 @@ namespace UnityEngine
                 foreach (object e in (IList)v) list.Add(Unskip(CopyValue(e, t.GetGenericArguments()[0], map, depth + 1)));
                 return list;
             }
-            if (!t.IsDefined(typeof(SerializableAttribute), false)) return Skip;
+            if (!IsSerializable(t)) return Skip;
             object copy = RuntimeHelpers.GetUninitializedObject(t);
             foreach (FieldInfo f in SerializedFields(t))
             {

@@ -119,6 +119,7 @@ namespace UnityEngine
                 return transformField;
             }
             Component c = (Component)Activator.CreateInstance(type);
+            Cloner.FillEmpty(c);
             c.gameObjectField = this;
             components.Add(c);
             Engine.Attach(c);

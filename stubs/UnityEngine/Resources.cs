@@ -91,6 +91,7 @@ namespace UnityEngine
                     Component c = typeof(Transform).IsAssignableFrom(t) ? go.transform : (Component)Activator.CreateInstance(t);
                     if (c != go.transform)
                     {
+                        Cloner.FillEmpty(c);
                         c.gameObjectField = go;
                         go.components.Add(c);
                     }

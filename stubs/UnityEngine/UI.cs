@@ -209,6 +209,7 @@ namespace UnityEngine.UI
 
         void SetNormalized(int axis, float v)
         {
+            Vector2 before = normalizedPosition;
             if (axis == 0) m_Normalized.x = v; else m_Normalized.y = v;
             if (content != null)
             {
@@ -217,7 +218,7 @@ namespace UnityEngine.UI
                 if (axis == 1 && Range.y > 0) p.y = (1 - v) * Range.y;
                 content.localPosition = p;
             }
-            onValueChanged.Invoke(normalizedPosition);
+            if (normalizedPosition != before) onValueChanged.Invoke(normalizedPosition);
         }
 
         /// <summary>Where the content may rest: x in [-range.x, 0], y in [0, range.y].</summary>
