@@ -253,10 +253,6 @@ public class LoginContorller : MonoBehaviour
     //登录验证
     public void LoginVerify(EventBase eb)
     {
-        if (!gameObject.activeInHierarchy)
-        {
-            return;
-        }
         string json = eb.eventValue.ToString();
         UserData data = JsonUtility.FromJson<UserData>(json);
         Debug.Log("eb.eventValue.ToString()=" + json);
@@ -290,7 +286,7 @@ public class LoginContorller : MonoBehaviour
             {
                 Cache.userData = data;
                 TestThisLocality.Save(TestThisLocality.UserData, json);
-                if (userData.isNeedComplete == "true")
+                if (userData.isNeedComplete == "true" && gameObject.activeInHierarchy)
                 {
                     GameObject go = GameObject.Instantiate(ResourceManager.Load("UserInfoPanel"), AppManager.instance.FullScreen.transform) as GameObject;
                     GetUserInfo gi = go.AddComponent<GetUserInfo>();

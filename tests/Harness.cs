@@ -73,7 +73,7 @@ public static class Harness
         {
             if (condition()) return true;
             Engine.Step(1f / 60);
-            Thread.Sleep(1);
+            Thread.Sleep(4);
         }
         return condition();
     }
@@ -82,7 +82,8 @@ public static class Harness
     public static Player AtLogin()
     {
         Player p = Start();
-        Assert.True(WaitFor(() => Active("Canvas/panel_start") && GameObject.Find("UpdateForm(Clone)") == null));
+        Assert.True(WaitFor(() => GameObject.Find("UpdateForm(Clone)") != null));
+        Assert.True(WaitFor(() => GameObject.Find("UpdateForm(Clone)") == null && Active("Canvas/panel_start")));
         return p;
     }
 
@@ -108,7 +109,7 @@ public static class Harness
     {
         p.Execute("click " + Pwd + "Button_register");
         string view = Pwd + "register(Clone)/";
-        WaitFor(() => Active(view + "Button_ok"));
+        p.Execute("wait 0.1");
         p.Execute("type " + view + "InputField_phone " + phone);
         p.Execute("click " + view + "InputField_code/Button_Get");
         Assert.True(WaitFor(() => ServerLog.ToString().Contains("验证码 " + phone)));
