@@ -13,11 +13,14 @@ public class EventDispatcher
 
     public static EventDispatcher Instance()
     {
-        if (instance == null)
+        lock (typeof(EventDispatcher))
         {
-            instance = new EventDispatcher();
+            if (instance == null)
+            {
+                instance = new EventDispatcher();
+            }
+            return instance;
         }
-        return instance;
     }
 
     public void RegistEventListener(string eventName, Action<EventBase> listener)

@@ -95,10 +95,16 @@ public static class Harness
         return Engine.Roots.SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>()).Any(t => t.transform.parent.name.StartsWith("tips") && t.text == text);
     }
 
-    /// <summary>The last SMS code the server sent to the phone.</summary>
-    public static string Code(string phone)
+    public static string ServerText() { lock (Server.Log) return ServerLog.ToString(); }
+
+    /// <summary>Clicks a get-code button and returns the new SMS code the server sent to the phone.</summary>
+    public static string NewCode(Player p, string button, string phone)
     {
-        return Regex.Matches(ServerLog.ToString(), "验证码 " + phone + ": (\\d+)").Cast<Match>().Last().Groups[1].Value;
+        Func<MatchCollection> codes = () => Regex.Matches(ServerText(), "验证码 " + phone + ": (\\d+)");
+        int before = codes().Count;
+        p.Execute("click " + button);
+        Assert.True(WaitFor(() => codes().Count > before));
+        return codes().Last().Groups[1].Value;
     }
 
     public const string Pwd = "Canvas/panel_start/Content/Login_password/";
@@ -111,9 +117,7 @@ public static class Harness
         string view = Pwd + "register(Clone)/";
         p.Execute("wait 0.1");
         p.Execute("type " + view + "InputField_phone " + phone);
-        p.Execute("click " + view + "InputField_code/Button_Get");
-        Assert.True(WaitFor(() => ServerLog.ToString().Contains("验证码 " + phone)));
-        p.Execute("type " + view + "InputField_code " + Code(phone));
+        p.Execute("type " + view + "InputField_code " + NewCode(p, view + "InputField_code/Button_Get", phone));
         p.Execute("type " + view + "InputField_password " + password);
         p.Execute("click " + view + "Button_ok");
         Assert.True(WaitFor(() => !Active(Pwd + "register(Clone)")));

@@ -44,7 +44,7 @@ public class LoginTests
         Assert.True(Active("Canvas/MainPanel/Bottom/zhuye/On"));
         Assert.True(Active("Canvas/FullScreen/UserInfoPanel(Clone)"));
         Assert.Single(GameObject.Find("FullScreen").GetComponentsInChildren<GetUserInfo>());
-        Assert.True(WaitFor(() => ServerLog.ToString().Contains("getVideoInfoList")));
+        Assert.True(WaitFor(() => ServerText().Contains("getVideoInfoList")));
     }
 
     [Fact]
@@ -59,12 +59,12 @@ public class LoginTests
         Assert.True(Tip("手机号码有误"));
         p.Execute("type " + Sms + "InputField_phone 13900000003");
         WaitFor(() => false, 1.2f);
-        p.Execute("click " + Sms + "InputField_code/Button_Get");
+        string code = NewCode(p, Sms + "InputField_code/Button_Get", "13900000003");
         Assert.True(WaitFor(() => Tip("验证码已发至您手机")));
         Assert.False(Player.Find(Sms + "InputField_code/Button_Get").GetComponent<UnityEngine.UI.Button>().interactable);
         p.Execute("wait 2");
         Assert.Matches("^5[0-9]s$", Text(Sms + "InputField_code/Button_Get/Text"));
-        p.Execute("type " + Sms + "InputField_code " + Code("13900000003"));
+        p.Execute("type " + Sms + "InputField_code " + code);
         p.Execute("click " + Sms + "Button_Login");
         Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
         Assert.Equal("获取", LoginContorller.instance_code.textTime.text);
