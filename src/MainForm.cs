@@ -63,6 +63,10 @@ public class MainForm : MonoBehaviour
         {
             return;
         }
+        foreach (VideoInfo info in videolist)
+        {
+            info.stars = 0;
+        }
         foreach (VideoInfoItem item in VideoList.serverinfo.data)
         {
             foreach (VideoInfo info in videolist)

@@ -123,6 +123,32 @@ public static class Harness
         Assert.True(WaitFor(() => !Active(Pwd + "register(Clone)")));
     }
 
+    public const string Home = "Canvas/MainPanel/Main/Content/zhuye/Content/";
+
+    /// <summary>A new account logged in, on the home page with its course buttons.</summary>
+    public static Player LoggedIn(string phone)
+    {
+        Player p = AtLogin();
+        Register(p, phone, "pw");
+        Login(p, phone, "pw");
+        Assert.True(WaitFor(() => Active(Home + "Courses/Content/Courses_Button(Clone)") && Active("Canvas/FullScreen/UserInfoPanel(Clone)")));
+        p.Execute("wait 0.2");
+        return p;
+    }
+
+    /// <summary>Stores stars on the server for the logged-in user, then starts the app again.</summary>
+    public static Player WithStars(string phone, params string[] videoStars)
+    {
+        LoggedIn(phone);
+        string user = Cache.userData.data[0].userId;
+        for (int i = 0; i < videoStars.Length; i += 2) ServerEvent.SaveVideoInfo(string.Empty, user, videoStars[i], "0", videoStars[i + 1]);
+        Assert.True(WaitFor(() => Regex.Matches(ServerText(), "\"type\":\"saveVideoInfo\"").Count >= videoStars.Length / 2));
+        Player p = Start(fresh: false);
+        Assert.True(WaitFor(() => Active(Home + "Courses/Content/Courses_Button(Clone)")));
+        p.Execute("wait 0.5");
+        return p;
+    }
+
     /// <summary>Logs in with a phone and password from the login screen.</summary>
     public static void Login(Player p, string phone, string password)
     {

@@ -4,7 +4,8 @@
  *   click PATH | type PATH TEXT | select PATH N | drag PATH DX DY | back
  *   send OBJECT METHOD [ARG]   (what the Java side's UnitySendMessage does)
  *   wait SECONDS | screen | quit
- * PATH is a path from a root object, e.g. Canvas/MainPanel/Bottom/zhuye (spaces allowed).
+ * PATH is a path from a root object, e.g. Canvas/MainPanel/Bottom/zhuye (spaces allowed); among
+ * children of the same name, NAME#2 is the second (screen prints it so).
  * Debug.Log lines are printed as they come.
  */
 using System;
@@ -109,11 +110,17 @@ public class Player
     /// <summary>The active object at a path from a root object, or null.</summary>
     public static GameObject Find(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
+        string[] parts = path.Split('/');
         foreach (GameObject root in Engine.Roots)
         {
             if (root.name != parts[0] || !root.activeInHierarchy) continue;
-            Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+            Transform t = root.transform;
+            for (int i = 1; i < parts.Length && t != null; i++)
+            {
+                int hash = parts[i].LastIndexOf('#'), n = 1;
+                string name = hash > 0 && int.TryParse(parts[i].Substring(hash + 1), out n) ? parts[i].Substring(0, hash) : parts[i];
+                t = t.Cast<Transform>().Where(c => c.name == name).Skip(Math.Max(n, 1) - 1).FirstOrDefault();
+            }
             if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
         }
         return null;
@@ -175,9 +182,9 @@ public class Player
             if (root.activeInHierarchy) Print(root.transform, 0);
     }
 
-    void Print(Transform t, int depth)
+    void Print(Transform t, int depth, int nth = 1)
     {
-        StringBuilder sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+        StringBuilder sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name).Append(nth > 1 ? "#" + nth : "");
         GameObject go = t.gameObject;
         Text text = go.GetComponent<Text>();
         if (text != null && text.text.Length > 0) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
@@ -192,7 +199,8 @@ public class Player
         if (go.GetComponent<RawImage>() is RawImage raw && raw.texture != null) sb.Append(" <").Append(raw.texture.name).Append('>');
         if (sel != null && !sel.interactable) sb.Append(" (disabled)");
         output.WriteLine(sb.ToString());
-        foreach (Transform child in t)
-            if (child.gameObject.activeSelf) Print(child, depth + 1);
+        Transform[] children = t.Cast<Transform>().ToArray();
+        for (int i = 0; i < children.Length; i++)
+            if (children[i].gameObject.activeSelf) Print(children[i], depth + 1, children.Take(i + 1).Count(c => c.name == children[i].name));
     }
 }

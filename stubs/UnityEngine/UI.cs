@@ -2,7 +2,8 @@
  * Stand-in for UnityEngine.UI: Text, Image, RawImage, Button, Toggle (and ToggleGroup),
  * InputField, Dropdown, Slider and ScrollRect with their events; layout groups, the content size
  * fitter and Outline/Shadow keep their state only. A ScrollRect moves its content by drags and
- * normalized positions; an elastic one springs back into its bounds after a drag.
+ * normalized positions; an elastic one springs back into its bounds after a drag, a clamped one
+ * stays inside them.
  */
 using System;
 using System.Collections.Generic;
@@ -243,11 +244,11 @@ namespace UnityEngine.UI
 
         void LateUpdate()
         {
-            if (dragging || content == null || movementType != MovementType.Elastic) return;
+            if (dragging || content == null || movementType == MovementType.Unrestricted) return;
             Vector3 p = content.localPosition, target = Clamp(p);
             if (p == target) return;
             Vector3 next = Vector3.Lerp(p, target, Time.deltaTime * 10);
-            content.localPosition = (next - target).magnitude < 0.05f ? target : next;
+            content.localPosition = movementType == MovementType.Clamped || (next - target).magnitude < 0.05f ? target : next;
         }
     }
 

@@ -3,7 +3,7 @@
  * player plays through a UnityEngine.Video.VideoPlayer on its own object, added on first open:
  * open sets its URL and prepares it; ready fires MetaDataReady and ReadyToPlay (then plays if
  * autoPlay), the first play Started and FirstFrameReady, the end FinishedPlaying, a failed open
- * Error (LoadFailed). Stop goes back to the start and closes the video until it is opened again.
+ * Error (LoadFailed). Stop goes back to the start; the video stays open.
  */
 using System;
 using System.IO;
@@ -89,7 +89,7 @@ namespace RenderHeads.Media.AVProVideo
 
         public void Stop()
         {
-            opening = ready = false;
+            started = false;
             if (player != null) player.Stop();
         }
 
