@@ -73,7 +73,7 @@ public static class Harness
         {
             if (condition()) return true;
             Engine.Step(1f / 60);
-            Thread.Sleep(4);
+            Thread.Sleep(10);
         }
         return condition();
     }
