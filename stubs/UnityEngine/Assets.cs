@@ -169,15 +169,7 @@ namespace UnityEngine
         static object Read(JToken v, Type t)
         {
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
-                if (v is JArray arr) foreach (JToken item in arr) list.Add(Read(item, e));
-                if (!t.IsArray) return list;
-                Array a = Array.CreateInstance(e, list.Count);
-                list.CopyTo(a, 0);
-                return a;
-            }
+                return Cloner.MakeList(t, v as JArray ?? new JArray(), (item, e) => Read((JToken)item, e));
             if (v is JObject o) return Cloner.IsSerializable(t) ? ReadObject(o, t) : null;
             try { return v.ToObject(t); }
             catch (Exception) { return t.IsValueType ? Activator.CreateInstance(t) : null; }

@@ -91,6 +91,18 @@ namespace UnityEngine
                 if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, Empty(f.FieldType, depth));
         }
 
+        /// <summary>A List&lt;T&gt; or T[] of type t holding the items, each made by read from its element type.</summary>
+        internal static object MakeList(Type t, IEnumerable items, Func<object, Type, object> read)
+        {
+            Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+            IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
+            foreach (object item in items) list.Add(read(item, e));
+            if (!t.IsArray) return list;
+            Array a = Array.CreateInstance(e, list.Count);
+            list.CopyTo(a, 0);
+            return a;
+        }
+
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -116,18 +128,8 @@ namespace UnityEngine
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
             if (depth > 8 || v is Delegate) return Skip;
-            if (v is Array arr)
-            {
-                Array a = Array.CreateInstance(t.GetElementType(), arr.Length);
-                for (int i = 0; i < arr.Length; i++) a.SetValue(Unskip(CopyValue(arr.GetValue(i), t.GetElementType(), map, depth + 1)), i);
-                return a;
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList list = (IList)Activator.CreateInstance(t);
-                foreach (object e in (IList)v) list.Add(Unskip(CopyValue(e, t.GetGenericArguments()[0], map, depth + 1)));
-                return list;
-            }
+            if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                return MakeList(t, (IEnumerable)v, (e, et) => Unskip(CopyValue(e, et, map, depth + 1)));
             if (!IsSerializable(t)) return Skip;
             object copy = RuntimeHelpers.GetUninitializedObject(t);
             foreach (FieldInfo f in SerializedFields(t))

@@ -137,15 +137,7 @@ namespace UnityEngine
             if (type == typeof(Color)) return new Color((float)v[0], (float)v[1], (float)v[2], v.Count() > 3 ? (float)v[3] : 1);
             if (typeof(Object).IsAssignableFrom(type) && v.Type == JTokenType.String) return Load((string)v, type);
             if (v is JArray arr && (type.IsArray || typeof(IList).IsAssignableFrom(type)))
-            {
-                Type e = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
-                foreach (JToken item in arr) list.Add(Convert(item, e, root));
-                if (!type.IsArray) return list;
-                Array a = Array.CreateInstance(e, list.Count);
-                list.CopyTo(a, 0);
-                return a;
-            }
+                return Cloner.MakeList(type, arr, (item, e) => Convert((JToken)item, e, root));
             return v.ToObject(type);
         }
     }
