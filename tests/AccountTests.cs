@@ -65,59 +65,40 @@ public class AccountTests
     [Fact]
     public void QqLoginAsksJavaThenUsesTheIdAndLaterTheSavedId()
     {
-        List<string> java = new List<string>();
-        AndroidJavaObject.Called += java.Add;
-        try
-        {
-            Player p = AtLogin();
-            p.Execute("click " + Pwd + "QQ");
-            Assert.Contains(java, c => c.EndsWith("Login_QQ()"));
-            p.Execute("send Login_password Login_QQ_id QQ123");
-            Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
-            Assert.Equal("QQ", TestThisLocality.Get(TestThisLocality.loginType));
+        Player p = AtLogin();
+        p.Execute("click " + Pwd + "QQ");
+        Assert.True(Logged("Login_QQ()"));
+        p.Execute("send Login_password Login_QQ_id QQ123");
+        Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
+        Assert.Equal("QQ", TestThisLocality.Get(TestThisLocality.loginType));
 
-            p = AtLogin();
-            PlayerPrefs.SetString("qq_openid", "QQ123");
-            p.Execute("click " + Pwd + "QQ");
-            Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
-            Assert.Equal("2", Cache.userData.data[0].accountType);
-        }
-        finally
-        {
-            AndroidJavaObject.Called -= java.Add;
-        }
+        p = AtLogin();
+        PlayerPrefs.SetString("qq_openid", "QQ123");
+        p.Execute("click " + Pwd + "QQ");
+        Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
+        Assert.Equal("2", Cache.userData.data[0].accountType);
     }
 
     [Fact]
     public void WeChatLoginAsksForACodeThenKeepsTheOpenid()
     {
-        List<string> java = new List<string>();
-        AndroidJavaObject.Called += java.Add;
-        try
-        {
-            Player p = AtLogin();
-            p.Execute("click " + Pwd + "WeChat");
-            Assert.Contains(java, c => c.EndsWith("OnWXLogin()"));
-            p.Execute("send Login_password Login_GetWeiXinCode WX9");
-            Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
-            string openid = PlayerPrefs.GetString("weixin_openId");
-            Assert.NotEqual(string.Empty, openid);
+        Player p = AtLogin();
+        p.Execute("click " + Pwd + "WeChat");
+        Assert.True(Logged("OnWXLogin()"));
+        p.Execute("send Login_password Login_GetWeiXinCode WX9");
+        Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
+        string openid = PlayerPrefs.GetString("weixin_openId");
+        Assert.NotEqual(string.Empty, openid);
 
-            p = AtLogin();
-            PlayerPrefs.SetString("weixin_openId", openid);
-            p.Execute("click " + Pwd + "WeChat");
-            Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
+        p = AtLogin();
+        PlayerPrefs.SetString("weixin_openId", openid);
+        p.Execute("click " + Pwd + "WeChat");
+        Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
 
-            p = AtLogin();
-            PlayerPrefs.SetString("weixin_openId", "unknown");
-            java.Clear();
-            p.Execute("click " + Pwd + "WeChat");
-            Assert.True(WaitFor(() => java.Exists(c => c.EndsWith("OnWXLogin()"))));
-        }
-        finally
-        {
-            AndroidJavaObject.Called -= java.Add;
-        }
+        p = AtLogin();
+        PlayerPrefs.SetString("weixin_openId", "unknown");
+        p.Execute("click " + Pwd + "WeChat");
+        Assert.True(WaitFor(() => Logged("OnWXLogin()")));
     }
 
     [Fact]

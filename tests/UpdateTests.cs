@@ -84,8 +84,6 @@ public class UpdateTests
     [Fact]
     public void ANewerVersionAsksToUpdateAndAChangedTriggerForcesIt()
     {
-        List<string> java = new List<string>();
-        AndroidJavaObject.Called += java.Add;
         try
         {
             Server.Settings.Version = "2.0";
@@ -101,12 +99,10 @@ public class UpdateTests
             Assert.Equal("当前版本已经无法使用，请更新", Text("Canvas/Dialog(Clone)/content/Text"));
             Assert.False(Active("Canvas/Dialog(Clone)/content/cancel"));
             p.Execute("click Canvas/Dialog(Clone)/content/ok");
-            Assert.Contains(java, c => c.Contains("startActivity"));
-            Assert.Contains(java, c => c.Contains("market://details?id="));
+            Assert.True(Logged("startActivity") && Logged("market://details?id="));
         }
         finally
         {
-            AndroidJavaObject.Called -= java.Add;
             Server.Settings.Version = "1.0";
             Server.Settings.Trigger = 0;
         }

@@ -231,11 +231,9 @@ namespace UnityEngine
     {
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        public static event Action<string> Called;
         protected static object Answer<T>(string call)
         {
             Debug.Log("AndroidJava: " + call);
-            Called?.Invoke(call);
             if (typeof(T) == typeof(AndroidJavaObject)) return new AndroidJavaObject(call);
             if (call == "android.os.Build.BRAND") return Environment.GetEnvironmentVariable("UNITY_BRAND") ?? "HUAWEI";
             return default(T);
