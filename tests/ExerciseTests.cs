@@ -14,7 +14,10 @@ public class ExerciseTests
     const string Bank = "Canvas/FullScreen/OpenQuestionBank(Clone)/";
 
     static bool Star(int n) { return Player.Find(Study + "Stars/Star" + n).GetComponent<Toggle>().isOn; }
-    static bool Saved(string video, int stars) { return Regex.IsMatch(ServerText(), "'videoId':'" + video + "','isBuy':'0','isLearn':'" + stars + "'"); }
+    static bool Saved(string video, int stars)
+    {
+        return ServerText().Contains("'userId':'" + Cache.userData.data[0].userId + "','videoId':'" + video + "','isBuy':'0','isLearn':'" + stars + "'");
+    }
 
     [Fact]
     public void ExerciseShowsRightAndWrongThenThinkingTimeThenTheSecondStar()

@@ -141,10 +141,12 @@ public static class Harness
     {
         LoggedIn(phone);
         string user = Cache.userData.data[0].userId;
+        Func<int> saved = () => Regex.Matches(ServerText(), "\"type\":\"saveVideoInfo\"").Count;
+        int before = saved();
         for (int i = 0; i < videoStars.Length; i += 2) ServerEvent.SaveVideoInfo(string.Empty, user, videoStars[i], "0", videoStars[i + 1]);
-        Assert.True(WaitFor(() => Regex.Matches(ServerText(), "\"type\":\"saveVideoInfo\"").Count >= videoStars.Length / 2));
+        Assert.True(WaitFor(() => saved() >= before + videoStars.Length / 2));
         Player p = Start(fresh: false);
-        Assert.True(WaitFor(() => Active(Home + "Courses/Content/Courses_Button(Clone)")));
+        Assert.True(WaitFor(() => Active(Home + "Courses/Content/Courses_Button(Clone)") && VideoList.serverinfo != null && !MainForm.valuechange));
         p.Execute("wait 0.5");
         return p;
     }
