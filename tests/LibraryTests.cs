@@ -44,11 +44,11 @@ public class LibraryTests
         AssetBundleLoader.LoadQueue(queue, () => got.Add("queue done"));
         AssetBundleLoader.Wait(1, u => got.Add("waited"));
         AssetBundleLoader.LoadRS("file:///no/such/file", (www, u) => got.Add("never"));
-        Assert.True(WaitFor(() => got.Count == 7, 5));
+        Assert.True(WaitFor(() => got.Count == 8), string.Join(",", got));
         Assert.Contains("one:u:True", got);
         Assert.Equal(new[] { "batch:False", "batch:True", "done:2" }, got.FindAll(g => g.StartsWith("batch") || g.StartsWith("done")));
         Assert.Equal(new[] { "q1", "q2", "queue done" }, got.FindAll(g => g.StartsWith("q")));
-        Assert.True(WaitFor(() => got.Contains("waited")));
+        Assert.Contains("waited", got);
         Assert.DoesNotContain("never", got);
     }
 
