@@ -48,7 +48,7 @@ public static class Harness
     public static Player Start(bool fresh = true, float seconds = 0)
     {
         Engine.Reset();
-        foreach (var f in new[] { typeof(EventDispatcher).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static) }) f.SetValue(null, null);
+        typeof(EventDispatcher).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Main.formList.Clear();
         VideoList.datalist.Clear();
         VideoListItem.list.Clear();

@@ -133,7 +133,7 @@ public class Player
         return go;
     }
 
-    /// <summary>The object named by the first words of rest (keeping the last keep... words out).</summary>
+    /// <summary>The object named by the first `words` words of rest.</summary>
     static GameObject Prefix(string rest, int words)
     {
         string[] w = rest.Split(' ');

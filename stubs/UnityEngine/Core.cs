@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Unity engine (UnityEngine.dll): the object tree, components and their life
  * (Awake, OnEnable, Start, Update, OnDisable, OnDestroy), coroutines, Destroy and Instantiate.
- * Engine (Host.cs) runs the frames; the player stand-in and the tests drive it.
+ * Engine (Engine.cs) runs the frames; the player stand-in and the tests drive it.
  */
 using System;
 using System.Collections;
