@@ -84,6 +84,12 @@ public class CoursesScrollView : MonoBehaviour
             left.SetActive(true);
             right.SetActive(true);
         }
+        else if (i == 0)
+        {
+            centre.SetActive(false);
+            left.SetActive(false);
+            right.SetActive(false);
+        }
     }
 
     public void Init()

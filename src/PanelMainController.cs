@@ -68,8 +68,8 @@ public class PanelMainController : MonoBehaviour
         else
         {
             gameObject.SetActive(false);
+            AppManager.instance.panel_start.SetActive(true);
         }
-        AppManager.instance.panel_start.SetActive(true);
     }
 
     void OnMenuBtnClick()

@@ -437,8 +437,6 @@ public class StudyVideoSchedule : MonoBehaviour
         {
             return;
         }
-        // The panel is created before the lesson search, so it remains even when the tip below is
-        // shown.
         GameObject g = Instantiate(ResourceManager1.Load("OpenQuestionBank"), AppManager.instance.FullScreen.transform) as GameObject;
 
         g.transform.localScale = Vector3.one;
@@ -457,6 +455,7 @@ public class StudyVideoSchedule : MonoBehaviour
             }
         }
 
+        Destroy(g);
         Tips.Show("没有相关题库", 0f);
     }
 

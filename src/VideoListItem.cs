@@ -18,7 +18,7 @@ public class VideoListItem : MonoBehaviour {
         Text cost = transform.Find("Image/cost").GetComponent<Text>();
         play = transform.Find("Image/play").GetComponent<Button>();
         play.onClick.AddListener(() => {
-            if (info.Cost > 0) {
+            if (info.Cost > 0 && !info.isbuy) {
                 Dialog.Choose("是否购买视频?\n价格：" + info.Cost, () => {
                     info.isbuy = true;
                     cost.text = "已购买";

@@ -88,6 +88,7 @@ public class VideoManager : VideoManagerBase
                 }
             }
 
+            UnityEngine.Object.Destroy(obj);
             Tips.Show("没有相关题库",0);
         });;
      

@@ -109,6 +109,8 @@ public class ExerciseTests
         Assert.Equal("整式", Text(Study + "text_Title"));
         p.Execute("click " + Study + "Button_expand");
         Assert.True(Tip("没有相关题库"));
+        p.Execute("wait 0.1");
+        Assert.Null(GameObject.Find("OpenQuestionBank(Clone)"));
     }
 
     [Fact]

@@ -181,9 +181,9 @@ public class LibraryTests
     {
         Start();
         Engine.Run(0.2f);
-        ServerEvent.Register(AccountType.qq, "QQ77");
-        ServerEvent.Login("QQ77", "phone", AccountType.qq);
-        ServerEvent.GetLoginState("QQ77", "phone", AccountType.qq);
+        ServerEvent.Register(AccountType.weChat, "WX77");
+        ServerEvent.Login("WX77", "phone", AccountType.weChat);
+        ServerEvent.GetLoginState("WX77", "phone", AccountType.weChat);
         ServerEvent.GetPlayList("101", "", "");
         ServerEvent.SaveFeedBack("", "标题", "内容", "1");
         ServerEvent.GetFeedBack("", "", "", "1");
@@ -191,6 +191,7 @@ public class LibraryTests
         string log = ServerText();
         Assert.Contains("\"type\":\"getPlayList\",\"state\":0", log);
         Assert.Contains("\"type\":\"getLoginState\",\"state\":0", log);
+        Assert.Matches("\"type\":\"login\",\"state\":0[^\n]*wx_WX77", log);
         Assert.Contains("内容", log);
     }
 }

@@ -55,6 +55,15 @@ public class MainPanelTests
         Assert.False(Player.Find(Home + "StudyVideo/Stars/Star2").GetComponent<Toggle>().isOn);
         Assert.True(Active(Home + "StudyVideo/Button_exercise/flash") && !Active(Home + "StudyVideo/Button_expand/flash"));
         Assert.False(Active(Home + "StudyVideo/VideoImage/btn_essence"));
+        p.Execute("click " + Practice + "Button_menu");
+        p.Execute("click " + Practice + "Menus/Button_set");
+        p.Execute("wait 0.1");
+        p.Execute("click Canvas/FullScreen/Set(Clone)/bg/Button_returnLogin");
+        Register(p, "13900000037", "pw");
+        Login(p, "13900000037", "pw");
+        Assert.True(WaitFor(() => Active(b + "#2/Stars")));
+        p.Execute("wait 1");
+        Assert.False(Active(b + "#2/Stars/Star_centre"));
     }
 
     [Fact]
@@ -111,12 +120,18 @@ public class MainPanelTests
         p.Execute("click " + item + "#3/Image/play");
         Assert.Equal("是否购买视频?\n价格：6", Text("Canvas/Dialog(Clone)/content/Text"));
         p.Execute("click Canvas/Dialog(Clone)/content/cancel");
+        p.Execute("wait 0.1");
         Assert.False(Active("Canvas/FullScreen/OpenVideo"));
         p.Execute("click " + item + "#3/Image/play");
         p.Execute("click Canvas/Dialog(Clone)/content/ok");
         Assert.Equal("已购买", VideoListItem.list.Find(i => i.info.ID == "103").transform.Find("Image/cost").GetComponent<Text>().text);
         Assert.True(Active("Canvas/FullScreen/OpenVideo"));
         Assert.Equal("乘法精讲", Text("Canvas/FullScreen/OpenVideo/Scroll View/Content/Image_intro/title"));
+        p.Execute("back");
+        p.Execute("wait 0.1");
+        p.Execute("click " + item + "#3/Image/play");
+        Assert.False(Active("Canvas/Dialog(Clone)"));
+        Assert.True(Active("Canvas/FullScreen/OpenVideo"));
     }
 
     [Fact]
@@ -126,9 +141,10 @@ public class MainPanelTests
         p.Execute("click " + Practice + "Scroll View_Subjects/Content/物理");
         Assert.True(Active(Practice + "Scroll View_course") && !Active(Practice + "Scroll View_Subjects"));
         p.Execute("click " + Practice + "Button_return");
-        Assert.True(Active(Practice + "Scroll View_Subjects") && Active("Canvas/panel_start"));
+        Assert.True(Active(Practice + "Scroll View_Subjects") && !Active("Canvas/panel_start"));
         p.Execute("click " + Practice + "Button_return");
         Assert.False(Active(Practice.TrimEnd('/')));
+        Assert.True(Active("Canvas/panel_start"));
     }
 
     [Fact]

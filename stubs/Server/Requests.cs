@@ -131,7 +131,7 @@ public partial class AppServer
                 {
                     code = S(u, "weCharCode");
                     if (code != string.Empty) return Reply(type, 0, "登录成功", FindOrCreate("3", WxOpenid(code)));
-                    acc = Find("3", S(u, "weCharOpenid"));
+                    acc = Find("3", S(u, "weCharOpenid")) ?? Find("3", S(u, "weChatCode")) ?? Find("3", WxOpenid(S(u, "weChatCode")));
                     if (acc == null) return Reply(type, 1, "请重新授权", new { accountType = "3" });
                     return Reply(type, 0, "登录成功", acc);
                 }
