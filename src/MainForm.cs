@@ -55,7 +55,7 @@ public class MainForm : MonoBehaviour
     }
 
     /// <summary>
-    /// 服务器保存的进度：isLearn 为星数，isBuy 为是否购买
+    /// 服务器保存的进度：isLearn 为星数
     /// </summary>
     public static void MergeServerInfo()
     {
@@ -74,13 +74,6 @@ public class MainForm : MonoBehaviour
                 if (info.ID == item.videoId)
                 {
                     int.TryParse(item.isLearn, out info.stars);
-                }
-            }
-            foreach (VideoInfo info in VideoList.datalist)
-            {
-                if (info.ID == item.videoId && item.isBuy == "1")
-                {
-                    info.isbuy = true;
                 }
             }
         }

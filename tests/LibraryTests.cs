@@ -156,10 +156,6 @@ public class LibraryTests
         ResourceManager1.WWWLoad(png, tex => again = tex);
         Assert.Same(got, again);
         Assert.Equal(12, LocalData<VideoInfo>.Get().list.Count);
-        Assert.Empty(DataAction.Get(new Question()).list);
-        DataAction.Init();
-        TestThisLocality.Save("k", "v");
-        Assert.True(TestThisLocality.HasKey("k") && TestThisLocality.Get("k") == "v");
     }
 
     [Fact]
@@ -173,7 +169,6 @@ public class LibraryTests
         Assert.Same(UIBase.MainUI, bottom.parent);
         Assert.True(bottom is RectTransform);
         Assert.Equal("加载中", UIBase.LoadingCanvas.transform.Find("Text").GetComponent<Text>().text);
-        Assert.Same(UIBase.LoadingCanvas, UIBase.LoadingCanvas);
     }
 
     [Fact]

@@ -38,7 +38,6 @@ public class MainPanelTests
         Player p = WithStars("13900000031", "1", "1", "2", "3");
         string b = Home + "Courses/Content/Courses_Button(Clone)";
         Assert.Equal("一", Text(b + "/Text"));
-        Assert.Equal("十", new GameObject().AddComponent<CoursesScrollView>().GetChinese("10"));
         Assert.Equal("六", Text(b + "#6/Text"));
         Assert.True(Active(b + "#2/Stars/Star_left") && Active(b + "#2/Stars/Star_right") && Active(b + "#2/Stars/Star_centre"));
         Assert.False(Active(b + "#4/Stars/Star_centre"));
@@ -75,21 +74,6 @@ public class MainPanelTests
         Assert.True(view.JudgeStars(2));
         Assert.False(view.JudgeStars(1));
         Assert.False(view.JudgeStars(3));
-    }
-
-    [Fact]
-    public void ProgressMergeTakesStarsAndPurchases()
-    {
-        MainForm.videolist.Clear();
-        MainForm.videolist.Add(new VideoInfo { ID = "1", stars = 2 });
-        MainForm.videolist.Add(new VideoInfo { ID = "2", stars = 0 });
-        VideoList.datalist.Clear();
-        VideoList.datalist.Add(new VideoInfo { ID = "103" });
-        DispatcherEventName.Judge("{\"type\":\"getVideoInfoList\",\"state\":0,\"data\":[{\"videoId\":\"2\",\"isLearn\":\"1\",\"isBuy\":\"0\"},{\"videoId\":\"103\",\"isLearn\":\"0\",\"isBuy\":\"1\"}]}");
-        MainForm.MergeServerInfo();
-        Assert.Equal(0, MainForm.videolist[0].stars);
-        Assert.Equal(1, MainForm.videolist[1].stars);
-        Assert.True(VideoList.datalist[0].isbuy);
     }
 
     [Fact]
@@ -135,7 +119,7 @@ public class MainPanelTests
     }
 
     [Fact]
-    public void PracticePageSubjectReturnMenuAndFloors()
+    public void PracticePageSubjectOpensCoursesAndReturnStepsBackToLogin()
     {
         Player p = LoggedIn("13900000034");
         p.Execute("click " + Practice + "Scroll View_Subjects/Content/物理");

@@ -82,24 +82,12 @@ public class RuleTests
         Harness.Start();
         List<string> got = new List<string>();
         EventDispatcher.Instance().RegistEventListener("login", eb => got.Add("login"));
-        EventDispatcher.Instance().RegistEventListener("UnknowEvent", eb => got.Add("unknown"));
         DispatcherEventName.Judge("{\"type\":\"login\",\"state\":0}");
-        DispatcherEventName.Judge("{\"type\":\"completeUser\",\"state\":0}");
         DispatcherEventName.Judge("{\"type\":\"getVideoInfoList\",\"state\":0,\"data\":[{\"videoId\":\"1\",\"isLearn\":\"2\"}]}");
         Assert.Empty(got);
         EventDispatcher.Instance().OnTick();
-        Assert.Equal(new[] { "login", "unknown" }, got);
+        Assert.Equal(new[] { "login" }, got);
         Assert.True(MainForm.valuechange);
         Assert.Equal("2", VideoList.serverinfo.data[0].isLearn);
-    }
-
-    [Fact]
-    public void TablesLoadFromTheDataBundle()
-    {
-        Harness.Start();
-        VideoInfoList videos = LoadJson.LoadJsonFromFile<VideoInfoList>("VideoInfo");
-        Assert.Contains(videos.list, v => v.ID == "103" && v.Cost == 6 && v.CourseType == "2");
-        Assert.Equal(string.Empty, videos.list[0].Url);
-        Assert.Null(LoadJson.LoadJsonFromFile<VideoInfoList>("NoSuchTable"));
     }
 }

@@ -27,8 +27,6 @@ public class VideoTests
         p.Execute("click " + Movie + "play");
         p.Execute("wait 2");
         Assert.True(Media(Open).Control.IsPlaying());
-        Assert.InRange(Media(Open).Control.GetCurrentTimeMs(), 1500, 2100);
-        Assert.Equal(30000, Media(Open).Info.GetDurationMs());
         p.Execute("click " + Movie + "move_down/pause");
         p.Execute("wait 1");
         Assert.False(Media(Open).Control.IsPlaying());

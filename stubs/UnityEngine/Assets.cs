@@ -174,20 +174,5 @@ namespace UnityEngine
             try { return v.ToObject(t); }
             catch (Exception) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
         }
-
-        public static string ToJson(object obj, bool prettyPrint = false)
-        {
-            return Write(obj).ToString(prettyPrint ? Formatting.Indented : Formatting.None);
-        }
-        static JToken Write(object obj)
-        {
-            if (obj == null) return JValue.CreateNull();
-            Type t = obj.GetType();
-            if (obj is IList list) return new JArray(list.Cast<object>().Select(Write));
-            if (t.IsPrimitive || obj is string || t.IsEnum) return new JValue(t.IsEnum ? Convert.ToInt32(obj) : obj);
-            JObject o = new JObject();
-            foreach (FieldInfo f in Cloner.SerializedFields(t)) o[f.Name] = Write(f.GetValue(obj));
-            return o;
-        }
     }
 }

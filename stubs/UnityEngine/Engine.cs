@@ -20,8 +20,8 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        /// <summary>Folder holding Resources/ and StreamingAssets/ (setting UNITY_DATA_DIR).</summary>
-        public static string DataDir = Environment.GetEnvironmentVariable("UNITY_DATA_DIR") ?? AppContext.BaseDirectory;
+        /// <summary>Folder holding Resources/ and StreamingAssets/.</summary>
+        public static string DataDir = AppContext.BaseDirectory;
         public static bool QuitRequested { get; internal set; }
         public static IList<GameObject> Roots { get { return roots.AsReadOnly(); } }
 

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return time; } }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
@@ -37,7 +36,6 @@ namespace UnityEngine
             if (h != null) h(line); else Console.WriteLine(line);
         }
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); }
         public static void LogException(Exception e) { Write("Exception: " + e); }
     }
@@ -52,14 +50,12 @@ namespace UnityEngine
         public static void PressBack() { backQueued = true; }
         internal static void BeginFrame() { backNow = backQueued; backQueued = false; }
         public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && backNow; }
-        public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
     }
 
     public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
     public struct LocationInfo
     {
-        public float latitude, longitude, altitude, horizontalAccuracy;
-        public double timestamp;
+        public float latitude, longitude;
     }
     public class LocationService
     {
@@ -172,11 +168,8 @@ namespace UnityEngine
         internal static void Reload() { prefs = null; }
         public static void SetString(string key, string value) { Prefs[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static void SetInt(string key, int value) { Prefs[key] = (long)value; }
-        public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue; }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { Prefs.Remove(key); }
-        public static void DeleteAll() { Prefs.Clear(); }
         public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs)); }
     }
 

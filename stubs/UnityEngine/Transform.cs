@@ -58,15 +58,12 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
-        public int GetSiblingIndex() { return parentField == null ? Engine.roots.IndexOf(gameObject) : parentField.children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (parentField == null) return;
             parentField.children.Remove(this);
             parentField.children.Insert(Mathf.Clamp(index, 0, parentField.children.Count), this);
         }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
@@ -103,7 +100,6 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(x, y, z); }
         public void Rotate(Vector3 eulers) { Rotate(eulers.x, eulers.y, eulers.z); }
-        public void Translate(Vector3 v) { position += v; }
 
         internal void ConvertToRect()
         {
@@ -131,7 +127,6 @@ namespace UnityEngine
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
         public Vector2 anchoredPosition
         {
             get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
@@ -149,12 +144,5 @@ namespace UnityEngine
         {
             get { Vector2 s = size; return new Rect(-s.x * m_Pivot.x, -s.y * m_Pivot.y, s.x, s.y); }
         }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float value)
-        {
-            Vector2 s = m_SizeDelta;
-            if (axis == Axis.Horizontal) s.x = value - (size.x - m_SizeDelta.x); else s.y = value - (size.y - m_SizeDelta.y);
-            m_SizeDelta = s;
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 }
