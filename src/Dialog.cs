@@ -9,7 +9,6 @@ public class Dialog : MonoBehaviour
 {
     private Action onOk;
     private Action onCancel;
-    private bool canCancel;
 
     public static void Choose(string msg, Action ok, Action cancel = null)
     {
@@ -26,8 +25,7 @@ public class Dialog : MonoBehaviour
         GameObject go = UIBase.Show("Dialog");
         Dialog dialog = go.AddComponent<Dialog>();
         dialog.onOk = ok;
-        dialog.onCancel = cancel;
-        dialog.canCancel = showCancel;
+        dialog.onCancel = showCancel ? cancel : ok;
         go.transform.Find("content/Text").GetComponent<Text>().text = msg;
         go.transform.Find("content/ok").GetComponent<Button>().onClick.AddListener(() => dialog.Close(dialog.onOk));
         Button btn_cancel = go.transform.Find("content/cancel").GetComponent<Button>();
@@ -48,6 +46,6 @@ public class Dialog : MonoBehaviour
 
     public void OnExitEvent()
     {
-        Close(canCancel ? onCancel : onOk);
+        Close(onCancel);
     }
 }

@@ -47,9 +47,7 @@ public class DoExercise : MonoBehaviour
 
     public IEnumerator SelfAdaptionHight()
     {
-        yield return null;
-        content.GetComponent<ContentSizeFitter>().enabled = false;
-        content.GetComponent<ContentSizeFitter>().enabled = true;
+        return SelfAdaptionTools.UpdateSizeFitter(content.gameObject);
     }
 
     /// <summary>

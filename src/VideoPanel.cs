@@ -8,20 +8,18 @@ using UnityEngine.UI;
 public class VideoPanel : MonoBehaviour
 {
     public DisplayUGUI display;
-    private VideoManager manager;
     private GameObject wait;
     private Button play;
     private Button pause;
 
     public void Init(VideoManager vm)
     {
-        manager = vm;
         display = GetComponent<DisplayUGUI>();
         wait = transform.Find("wait").gameObject;
         play = transform.Find("move_down/play").GetComponent<Button>();
         pause = transform.Find("move_down/pause").GetComponent<Button>();
-        play.onClick.AddListener(() => manager.SetState(VideoState.play));
-        pause.onClick.AddListener(() => manager.SetState(VideoState.pause));
+        play.onClick.AddListener(() => vm.SetState(VideoState.play));
+        pause.onClick.AddListener(() => vm.SetState(VideoState.pause));
     }
 
     public void SetState(VideoState state)

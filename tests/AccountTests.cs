@@ -104,9 +104,7 @@ public class AccountTests
     [Fact]
     public void ProfileIsSentAndTheNextLoginNeedsNone()
     {
-        Player p = AtLogin();
-        Register(p, "13900000023", "pw");
-        Login(p, "13900000023", "pw");
+        Player p = LoggedIn("13900000023");
         Assert.True(WaitFor(() => Active(Info + "Button")));
         p.Execute("wait 0.1");
         p.Execute("click " + Info + "Bg/Girl/Tog_Girl");
@@ -156,9 +154,7 @@ public class AccountTests
     [Fact]
     public void GpsAddressFillsTheLocation()
     {
-        Player p = AtLogin();
-        Register(p, "13900000024", "pw");
-        Login(p, "13900000024", "pw");
+        Player p = LoggedIn("13900000024");
         Assert.True(WaitFor(() => Active(Info.TrimEnd('/')) && Text(Info + "Bg/btn_GetLocation/Text_location") != "选择地区"));
         Assert.Equal("北京市,北京市", Text(Info + "Bg/btn_GetLocation/Text_location"));
         Assert.Equal("北京市", Player.Find(Info.TrimEnd('/')).GetComponent<GetUserInfo>().userAddrCity);

@@ -13,12 +13,6 @@ public class ExerciseTests
     const string Ex = "Canvas/FullScreen/DoExercise(Clone)/Scroll View/Viewport/Content/";
     const string Bank = "Canvas/FullScreen/OpenQuestionBank(Clone)/";
 
-    static bool Star(int n) { return Player.Find(Study + "Stars/Star" + n).GetComponent<Toggle>().isOn; }
-    static bool Saved(string video, int stars)
-    {
-        return ServerText().Contains("'userId':'" + Cache.userData.data[0].userId + "','videoId':'" + video + "','isBuy':'0','isLearn':'" + stars + "'");
-    }
-
     [Fact]
     public void ExerciseShowsRightAndWrongThenThinkingTimeThenTheSecondStar()
     {

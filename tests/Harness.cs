@@ -45,7 +45,7 @@ public static class Harness
     }
 
     /// <summary>Starts the app as on a phone; fresh wipes its saved data first.</summary>
-    public static Player Start(bool fresh = true, float seconds = 0)
+    public static Player Start(bool fresh = true)
     {
         Engine.Reset();
         typeof(EventDispatcher).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -60,9 +60,7 @@ public static class Harness
         if (fresh && Directory.Exists(Persistent)) Directory.Delete(Persistent, true);
         lock (Log) Log.Clear();
         Engine.Boot(typeof(AppManager).Assembly);
-        Player player = new Player(TextWriter.Null, false);
-        if (seconds > 0) WaitFor(() => false, seconds);
-        return player;
+        return new Player(TextWriter.Null, false);
     }
 
     /// <summary>Runs frames (with real time for the server to answer) until the condition holds.</summary>
@@ -124,6 +122,15 @@ public static class Harness
     }
 
     public const string Home = "Canvas/MainPanel/Main/Content/zhuye/Content/";
+
+    /// <summary>Whether the home page's chosen course shows its star n.</summary>
+    public static bool Star(int n) { return Player.Find(Home + "StudyVideo/Stars/Star" + n).GetComponent<UnityEngine.UI.Toggle>().isOn; }
+
+    /// <summary>Whether the server has saved this many stars of the video for the logged-in user.</summary>
+    public static bool Saved(string video, int stars)
+    {
+        return ServerText().Contains("'userId':'" + Cache.userData.data[0].userId + "','videoId':'" + video + "','isBuy':'0','isLearn':'" + stars + "'");
+    }
 
     /// <summary>A new account logged in, on the home page with its course buttons.</summary>
     public static Player LoggedIn(string phone)

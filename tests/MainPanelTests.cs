@@ -46,12 +46,12 @@ public class MainPanelTests
         p.Execute("click " + b + "#2");
         p.Execute("wait 0.3");
         Assert.Equal("有理数的加法", Text(Home + "StudyVideo/text_Title"));
-        Assert.True(Player.Find(Home + "StudyVideo/Stars/Star3").GetComponent<Toggle>().isOn);
+        Assert.True(Star(3));
         Assert.True(Active(Home + "StudyVideo/VideoImage/btn_essence") && Active(Home + "StudyVideo/Button_expand/isFinish"));
         p.Execute("click " + b);
         p.Execute("wait 0.3");
-        Assert.True(Player.Find(Home + "StudyVideo/Stars/Star1").GetComponent<Toggle>().isOn);
-        Assert.False(Player.Find(Home + "StudyVideo/Stars/Star2").GetComponent<Toggle>().isOn);
+        Assert.True(Star(1));
+        Assert.False(Star(2));
         Assert.True(Active(Home + "StudyVideo/Button_exercise/flash") && !Active(Home + "StudyVideo/Button_expand/flash"));
         Assert.False(Active(Home + "StudyVideo/VideoImage/btn_essence"));
         p.Execute("click " + Practice + "Button_menu");

@@ -57,8 +57,8 @@ public class VideoTests
         Assert.False(Player.Find(course + "Scroll View/Content/Image/answer").GetComponent<UnityEngine.UI.Button>().interactable);
         p.Execute("wait 21");
         Assert.True(Player.Find(course + "Scroll View/Content/Image/answer").GetComponent<UnityEngine.UI.Button>().interactable);
-        Assert.True(WaitFor(() => ServerText().Contains("'userId':'" + Cache.userData.data[0].userId + "','videoId':'1','isBuy':'0','isLearn':'1'")));
-        Assert.True(Player.Find(home + "Stars/Star1").GetComponent<UnityEngine.UI.Toggle>().isOn);
+        Assert.True(WaitFor(() => Saved("1", 1)));
+        Assert.True(Star(1));
         Assert.True(Active(home + "VideoImage/isFinish"));
         p.Execute("wait 10");
         Assert.True(Active(course + "Scroll View/Content/Movie/play"));

@@ -58,15 +58,13 @@ public class Player
     /// <summary>Runs frames for the given seconds, in real time for the player.</summary>
     public void Frames(float seconds)
     {
+        if (!realTime) { Engine.Run(seconds); return; }
         for (float t = 0; t < seconds - 0.0001f && !Engine.QuitRequested; t += Frame)
         {
-            if (realTime)
-            {
-                nextFrame += Frame;
-                double wait = nextFrame - clock.Elapsed.TotalSeconds;
-                if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
-                else if (wait < -1) nextFrame = clock.Elapsed.TotalSeconds;
-            }
+            nextFrame += Frame;
+            double wait = nextFrame - clock.Elapsed.TotalSeconds;
+            if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+            else if (wait < -1) nextFrame = clock.Elapsed.TotalSeconds;
             Engine.Step(Frame);
         }
     }
@@ -153,7 +151,7 @@ public class Player
 
     static void Click(GameObject go)
     {
-        PointerEventData data = new PointerEventData { position = new Vector2(540, 960), pressPosition = new Vector2(540, 960) };
+        PointerEventData data = new PointerEventData { position = new Vector2(540, 960) };
         ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
         ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
         ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick(d));
@@ -163,7 +161,7 @@ public class Player
     {
         const int steps = 10;
         Vector2 start = new Vector2(540, 960), step = new Vector2(dx / steps, dy / steps);
-        PointerEventData data = new PointerEventData { position = start, pressPosition = start };
+        PointerEventData data = new PointerEventData { position = start };
         ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
         for (int i = 0; i < steps; i++)
         {

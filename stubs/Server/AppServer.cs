@@ -14,8 +14,6 @@ public partial class AppServer
     public int HttpPort { get; private set; }
 
     TcpListener tcp, http;
-    readonly List<TcpClient> clients = new List<TcpClient>();
-    readonly object logLock = new object();
 
     public AppServer(ServerSettings settings)
     {
@@ -34,20 +32,10 @@ public partial class AppServer
         _ = Accept(http, ServeHttp);
     }
 
-    public void Stop()
-    {
-        tcp?.Stop();
-        http?.Stop();
-        lock (clients)
-        {
-            foreach (TcpClient c in clients) c.Close();
-            clients.Clear();
-        }
-    }
-
+    // Log is a synchronized writer (Console.Out, or TextWriter.Synchronized in the tests).
     void Print(string line)
     {
-        lock (logLock) Log.WriteLine(line);
+        Log.WriteLine(line);
     }
 
     async Task Accept(TcpListener listener, Func<NetworkStream, Task> serve)
@@ -56,17 +44,12 @@ public partial class AppServer
         {
             TcpClient c;
             try { c = await listener.AcceptTcpClientAsync(); }
-            catch (Exception) { return; } // stopped
-            lock (clients) clients.Add(c);
+            catch (Exception) { return; } // the listener failed
             _ = Task.Run(async () =>
             {
                 try { await serve(c.GetStream()); }
                 catch (Exception) { } // the peer went away
-                finally
-                {
-                    lock (clients) clients.Remove(c);
-                    c.Close();
-                }
+                finally { c.Close(); }
             });
         }
     }

@@ -51,7 +51,7 @@ public partial class AppServer
     static JObject Reply(string type, int state, string msg, params object[] data)
     {
         JArray list = new JArray();
-        foreach (object item in data) list.Add(item is Account a ? JObject.FromObject(a) : JToken.FromObject(item));
+        foreach (object item in data) list.Add(JToken.FromObject(item));
         return new JObject { ["type"] = type, ["state"] = state, ["msg"] = msg, ["data"] = list };
     }
 
@@ -76,6 +76,12 @@ public partial class AppServer
     static string WxOpenid(string code)
     {
         return "wx_" + code;
+    }
+
+    // The WeChat account a saved weChatCode names: the openid itself, or the code it was traded from.
+    Account FindWeChat(string code)
+    {
+        return Find("3", code) ?? Find("3", WxOpenid(code));
     }
 
     string VideoFile(string id)
@@ -131,7 +137,7 @@ public partial class AppServer
                 {
                     code = S(u, "weCharCode");
                     if (code != string.Empty) return Reply(type, 0, "登录成功", FindOrCreate("3", WxOpenid(code)));
-                    acc = Find("3", S(u, "weCharOpenid")) ?? Find("3", S(u, "weChatCode")) ?? Find("3", WxOpenid(S(u, "weChatCode")));
+                    acc = Find("3", S(u, "weCharOpenid")) ?? FindWeChat(S(u, "weChatCode"));
                     if (acc == null) return Reply(type, 1, "请重新授权", new { accountType = "3" });
                     return Reply(type, 0, "登录成功", acc);
                 }
@@ -149,7 +155,7 @@ public partial class AppServer
                 return Reply(type, 0, "登录成功", FindOrCreate("1", phone));
             case "getLoginState":
                 acc = at == "2" ? Find("2", S(u, "qqCode")) : null;
-                if (at == "3") acc = Find("3", S(u, "weChatCode")) ?? Find("3", WxOpenid(S(u, "weChatCode")));
+                if (at == "3") acc = FindWeChat(S(u, "weChatCode"));
                 return acc == null ? Reply(type, 1, "未登录") : Reply(type, 0, "已登录", acc);
             case "completeUser":
                 acc = accounts.Find(a => a.userId == S(u, "userId"));

@@ -16,7 +16,7 @@ namespace UnityEngine
     {
         static readonly object Skip = new object();
 
-        internal static GameObject Clone(GameObject source, Transform parent, bool worldSpace)
+        internal static GameObject Clone(GameObject source, Transform parent)
         {
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
@@ -25,10 +25,8 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             if (parent != null)
             {
-                Vector3 world = copy.transform.position;
                 copy.transform.parentField = parent;
                 parent.children.Add(copy.transform);
-                if (worldSpace) copy.transform.position = world;
                 if (parent.gameObject.isPrefab) return copy;
             }
             Engine.Enter(copy);
@@ -40,7 +38,6 @@ namespace UnityEngine
             GameObject dst = new GameObject(src.name, true, src.transform is RectTransform);
             dst.activeSelfField = src.activeSelfField;
             dst.tag = src.tag;
-            dst.layer = src.layer;
             map[src] = dst;
             foreach (Component c in src.components)
             {
@@ -115,12 +112,12 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(src.GetType()))
             {
-                object v = CopyValue(f.GetValue(src), f.FieldType, map, 0);
+                object v = CopyValue(f.GetValue(src), map, 0);
                 if (v != Skip) f.SetValue(dst, v);
             }
         }
 
-        static object CopyValue(object v, Type type, Dictionary<object, object> map, int depth)
+        static object CopyValue(object v, Dictionary<object, object> map, int depth)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out object m) ? m : o;
@@ -129,12 +126,12 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
             if (depth > 8 || v is Delegate) return Skip;
             if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-                return MakeList(t, (IEnumerable)v, (e, et) => Unskip(CopyValue(e, et, map, depth + 1)));
+                return MakeList(t, (IEnumerable)v, (e, _) => Unskip(CopyValue(e, map, depth + 1)));
             if (!IsSerializable(t)) return Skip;
             object copy = RuntimeHelpers.GetUninitializedObject(t);
             foreach (FieldInfo f in SerializedFields(t))
             {
-                object fv = CopyValue(f.GetValue(v), f.FieldType, map, depth + 1);
+                object fv = CopyValue(f.GetValue(v), map, depth + 1);
                 if (fv != Skip) f.SetValue(copy, fv);
             }
             return copy;

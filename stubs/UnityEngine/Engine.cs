@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
         /// <summary>Folder holding Resources/ and StreamingAssets/.</summary>
-        public static string DataDir = AppContext.BaseDirectory;
+        internal static readonly string DataDir = AppContext.BaseDirectory;
         public static bool QuitRequested { get; internal set; }
         public static IList<GameObject> Roots { get { return roots.AsReadOnly(); } }
 
@@ -29,9 +29,8 @@ namespace UnityEngine
         {
             new GameObject("Main Camera", typeof(Camera), typeof(AudioListener)).tag = "MainCamera";
             var inits = app.SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                .Select(m => new { m, a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() })
-                .Where(x => x.a != null).OrderByDescending(x => x.a.loadType == RuntimeInitializeLoadType.BeforeSceneLoad).ToList();
-            foreach (var x in inits) Guard(() => x.m.Invoke(null, null));
+                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute))).ToList();
+            foreach (MethodInfo m in inits) Guard(() => m.Invoke(null, null));
         }
 
         /// <summary>Runs one frame of dt seconds.</summary>
@@ -57,10 +56,10 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>Runs frames of 1/60 s until seconds of frame time have passed.</summary>
+        /// <summary>Runs frames of 1/60 s until seconds of frame time have passed or the app has quit.</summary>
         public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds - 0.0001f; t += 1f / 60) Step(1f / 60);
+            for (float t = 0; t < seconds - 0.0001f && !QuitRequested; t += 1f / 60) Step(1f / 60);
         }
 
         /// <summary>Ends the scene: every object is destroyed and the clock starts again.</summary>
@@ -272,7 +271,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= co.resumeAt && Time.frameCount > co.frame;
                 case Coroutine inner: return inner.done;
                 case WWW www: return www.isDone;
-                case CustomYieldInstruction cy: return !cy.keepWaiting;
                 case AsyncOperation op: return op.isDone;
                 case WaitForEndOfFrame _: return true;
                 default: return Time.frameCount > co.frame;

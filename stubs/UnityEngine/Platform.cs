@@ -62,7 +62,6 @@ namespace UnityEngine
         public bool isEnabledByUser { get { return true; } }
         public LocationServiceStatus status { get; private set; }
         public void Start(float desiredAccuracyInMeters = 10f, float updateDistanceInMeters = 10f) { status = LocationServiceStatus.Running; }
-        public void Start() { Start(10f, 10f); }
         public void Stop() { status = LocationServiceStatus.Stopped; }
         public LocationInfo lastData
         {
@@ -191,13 +190,11 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int frequency { get; internal set; }
         /// <summary>Reads name and length from a WAV file's header.</summary>
         internal static AudioClip FromWav(string name, byte[] wav)
         {
             AudioClip clip = new AudioClip { name = name };
             int byteRate = wav.Length >= 32 ? BitConverter.ToInt32(wav, 28) : 0;
-            clip.frequency = wav.Length >= 28 ? BitConverter.ToInt32(wav, 24) : 0;
             for (int i = 12; i + 8 <= wav.Length && byteRate > 0; i += 8 + BitConverter.ToInt32(wav, i + 4))
                 if (Encoding.ASCII.GetString(wav, i, 4) == "data") { clip.length = BitConverter.ToInt32(wav, i + 4) / (float)byteRate; break; }
             return clip;
@@ -214,9 +211,7 @@ namespace UnityEngine
         float startedAt = -1;
         public void Play() { startedAt = Time.time; Debug.Log("AudioSource plays " + (clip == null ? "nothing" : clip.name)); }
         public void Stop() { startedAt = -1; }
-        public void Pause() { Stop(); }
         public bool isPlaying { get { return startedAt >= 0 && clip != null && (loop || Time.time - startedAt < clip.length); } }
-        public float time { get { return !isPlaying ? 0 : loop && clip.length > 0 ? (Time.time - startedAt) % clip.length : Time.time - startedAt; } }
     }
 
     /// <summary>Stands in for the Java side: each call is logged and answers a default.</summary>
@@ -236,7 +231,6 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { return (T)Answer<T>(className + "." + methodName + Args(args)); }
         public T GetStatic<T>(string fieldName) { return (T)Answer<T>(className + "." + fieldName); }
         public T CallStatic<T>(string methodName, params object[] args) { return (T)Answer<T>(className + "." + methodName + Args(args)); }
-        public void CallStatic(string methodName, params object[] args) { Answer<object>(className + "." + methodName + Args(args)); }
         public void Dispose() { }
     }
 

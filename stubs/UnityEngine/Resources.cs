@@ -88,13 +88,7 @@ namespace UnityEngine
                 foreach (JProperty p in comps.Properties())
                 {
                     Type t = FindType(p.Name) ?? throw new InvalidDataException("No component class " + p.Name + " in view " + defaultName);
-                    Component c = typeof(Transform).IsAssignableFrom(t) ? go.transform : (Component)Activator.CreateInstance(t);
-                    if (c != go.transform)
-                    {
-                        Cloner.FillEmpty(c);
-                        c.gameObjectField = go;
-                        go.components.Add(c);
-                    }
+                    Component c = go.AddComponent(t);
                     values.Add(Tuple.Create(c, (JObject)p.Value, viewRoot));
                 }
             if (j["children"] is JArray children)

@@ -35,8 +35,7 @@ namespace UnityEngine
             return current;
         }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p)
         {
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
@@ -48,13 +47,10 @@ namespace UnityEngine
                 if (p != null) p.children.Add(this);
                 else if (!gameObject.isPrefab) Engine.roots.Add(gameObject);
             });
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+            m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
         }
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
@@ -99,7 +95,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(x, y, z); }
-        public void Rotate(Vector3 eulers) { Rotate(eulers.x, eulers.y, eulers.z); }
 
         internal void ConvertToRect()
         {

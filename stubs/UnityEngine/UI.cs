@@ -92,14 +92,13 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData)
         {
             if (!IsInteractable()) return;
-            if (m_IsOn && m_Group != null && !m_Group.allowSwitchOff) return;
+            if (m_IsOn && m_Group != null) return;
             isOn = !isOn;
         }
     }
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
         public void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle t in transform.root.GetComponentsInChildren<Toggle>(true))
@@ -127,7 +126,7 @@ namespace UnityEngine.UI
 
     public class Dropdown : Selectable
     {
-        [Serializable] public class OptionData { public string text; public OptionData() { } public OptionData(string text) { this.text = text; } }
+        [Serializable] public class OptionData { public string text; }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
         [SerializeField] int m_Value;
         public Text captionText;
@@ -152,7 +151,6 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_Value;
-        public float minValue;
         public float maxValue = 1f;
         public SliderEvent onValueChanged = new SliderEvent();
         public float value
@@ -160,7 +158,7 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                value = Mathf.Clamp(value, minValue, maxValue);
+                value = Mathf.Clamp(value, 0, maxValue);
                 if (m_Value == value) return;
                 m_Value = value;
                 onValueChanged.Invoke(value);
@@ -173,7 +171,6 @@ namespace UnityEngine.UI
         public enum MovementType { Unrestricted, Elastic, Clamped }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
-        public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
         public MovementType movementType = MovementType.Elastic;
@@ -181,7 +178,7 @@ namespace UnityEngine.UI
         [SerializeField] Vector2 m_Normalized = new Vector2(0, 1);
         bool dragging;
 
-        Vector2 ViewSize { get { RectTransform v = viewport != null ? viewport : transform as RectTransform; return v == null ? Vector2.zero : v.size; } }
+        Vector2 ViewSize { get { RectTransform v = transform as RectTransform; return v == null ? Vector2.zero : v.size; } }
         /// <summary>How far the content can move: content size less view size, never below 0.</summary>
         Vector2 Range
         {

@@ -22,7 +22,6 @@ namespace UnityEngine.Video
 
         public string url;
         public bool playOnAwake = true;
-        public bool isLooping;
         public VideoSource source;
         public VideoAudioOutputMode audioOutputMode;
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
@@ -84,7 +83,6 @@ namespace UnityEngine.Video
             position = Math.Min(length, position + Time.deltaTime);
             frameReady?.Invoke(this, frame);
             if (position < length) return;
-            if (isLooping) { position = 0; loopPointReached?.Invoke(this); return; }
             playing = false;
             loopPointReached?.Invoke(this);
         }
