@@ -67,7 +67,7 @@ public class PanelMainController : MonoBehaviour
         }
         else
         {
-            gameObject.SetActive(false);
+            AppManager.instance.MainPanel.SetActive(false);
             AppManager.instance.panel_start.SetActive(true);
         }
     }

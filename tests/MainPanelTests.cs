@@ -127,8 +127,11 @@ public class MainPanelTests
         p.Execute("click " + Practice + "Button_return");
         Assert.True(Active(Practice + "Scroll View_Subjects") && !Active("Canvas/panel_start"));
         p.Execute("click " + Practice + "Button_return");
-        Assert.False(Active(Practice.TrimEnd('/')));
+        Assert.False(Active("Canvas/MainPanel"));
         Assert.True(Active("Canvas/panel_start"));
+        Login(p, "13900000034", "pw");
+        Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
+        Assert.True(Active(Practice + "Scroll View_Subjects"));
     }
 
     [Fact]
