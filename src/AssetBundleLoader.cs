@@ -96,6 +96,7 @@ public class AssetBundleLoader : MonoBehaviour
             {
                 Debug.LogError(www.error);
                 yield return null;
+                continue;
             }
             if (callback != null)
             {
@@ -247,7 +248,7 @@ public class AssetBundleLoader : MonoBehaviour
     }
     public static String AssetPath2FullPath(string parent, string assetPath)
     {
-        string assetFullPath = String.Empty;
+        string assetFullPath = assetPath;
         // Strips one leading separator so that Path.Combine does not treat the path as rooted and
         // drop parent. For example, parent "/app/Data" with "/ui/main.ab" becomes
         // Combine("/app/Data", "ui/main.ab"), which gives "/app/Data/ui/main.ab".
@@ -255,7 +256,7 @@ public class AssetBundleLoader : MonoBehaviour
         {
             assetPath = assetPath.Substring(1);
         }
-        if (!assetPath.StartsWith(parent))
+        if (!assetPath.StartsWith(parent) && !assetFullPath.StartsWith(parent))
         {
             assetFullPath = System.IO.Path.Combine(parent, assetPath);
         }
@@ -415,14 +416,17 @@ public class AssetBundleLoader : MonoBehaviour
             AssetBundle bundle = www.assetBundle;
             AsyncOperation async = Application.LoadLevelAsync(levelName);
             // With activation disabled, Unity holds the operation at progress 0.9 and isDone stays
-            // false. The loop below therefore ends only after the progress callback sets
-            // allowSceneActivation to true, which is impossible when that callback is null.
+            // false; the loop allows activation once the callback has seen that progress.
             async.allowSceneActivation = false;
             while (async.isDone == false)  
             {  
                 if (callback != null)
                 {
                     callback(async, callbackUserdata);
+                }
+                if (async.progress >= 0.9f)
+                {
+                    async.allowSceneActivation = true;
                 }
                 // Calls back once per frame with the same AsyncOperation, so the callback can read
                 // progress from it.

@@ -456,7 +456,7 @@ public class CoursesScrollView : MonoBehaviour
             int wei = count - i;
             if (wei >= 2)
             {
-                if (array[i] == 0)
+                if (array[i] == '0')
                 {
                     str += "零";
                 }

@@ -120,7 +120,7 @@ public class GatLocation : MonoBehaviour
                 {
                     str_location = localist.provinces[i].provinceName + "," + localist.provinces[i].citys[j].citysName;
                     Back();
-                    break;
+                    return;
                 }
             }
         }

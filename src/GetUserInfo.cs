@@ -116,12 +116,11 @@ public class GetUserInfo : MonoBehaviour
         if (!string.IsNullOrEmpty(str.text))
         {
             UserLocationData info = JsonUtility.FromJson<UserLocationData>(str.text);
-            // The label joins formatted_address and city, and formatted_address is stored as the
-            // province.
+            // The label joins formatted_address and city; the province comes from addressComponent.
             string s = info.result.formatted_address + "," + info.result.addressComponent.city;
             text_location.text = s;
 
-            userAddrProvince = info.result.formatted_address;
+            userAddrProvince = info.result.addressComponent.province;
             userAddrCity = info.result.addressComponent.city;
             userAddress = s;
         }

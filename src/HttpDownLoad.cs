@@ -51,7 +51,7 @@ public class HttpDownLoad
                 fileStream.Seek(fileLength, SeekOrigin.Begin);
                 HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
                 // Asks the server for bytes from the resume offset to the end.
-                request.AddRange((int)fileLength);
+                request.AddRange(fileLength);
                 Stream stream = request.GetResponse().GetResponseStream();
                 byte[] bytes = new byte[1024];
                 int length = stream.Read(bytes, 0, bytes.Length);
@@ -103,8 +103,10 @@ public class HttpDownLoad
         HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
         // HEAD returns headers only, so ContentLength is read without downloading the body.
         request.Method = "HEAD";
-        HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-        return response.ContentLength;
+        using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+        {
+            return response.ContentLength;
+        }
     }
     public void Close()
     {

@@ -35,6 +35,8 @@ public class LoginContorller : MonoBehaviour
     public float time;
 
     string phoneAdress = string.Empty;
+    //发起登录的页面，两个页面都收到登录返回
+    static LoginContorller loginPage;
 
     private void Awake()
     {
@@ -122,6 +124,7 @@ public class LoginContorller : MonoBehaviour
         EventDispatcher.Instance().UnregistEventListener(DispatcherEventName.LOGIN, LoginVerify);
         EventDispatcher.Instance().UnregistEventListener(DispatcherEventName.GetLoginState, GetLogin);
         EventDispatcher.Instance().UnregistEventListener(DispatcherEventName.GetMessageCode, GetMessageCodeCallback);
+        if (loginPage == this) loginPage = null;
     }
 
     public void OnRegisterClick()
@@ -145,6 +148,7 @@ public class LoginContorller : MonoBehaviour
         if (!string.IsNullOrEmpty(if_phoneNumber.text) && !string.IsNullOrEmpty(if_Code.text))
         {
             Debug.Log("账号  :" + if_phoneNumber.text);
+            loginPage = this;
             if (type == 0)
             {
                 ServerEvent.ShouJiLogin(if_phoneNumber.text, if_Code.text, "1", null);
@@ -169,6 +173,7 @@ public class LoginContorller : MonoBehaviour
     void OnQQBtnClcik()
     {
         Debug.Log("QQ 登录  ！！！！！！！！！！！！");
+        loginPage = this;
         string openId = PlayerPrefs.GetString("qq_openid");
         if (openId == string.Empty)
         {
@@ -189,6 +194,7 @@ public class LoginContorller : MonoBehaviour
     void OnWeChatBtnClick()
     {
         Debug.Log("微信  登录  ！！！！！！！");
+        loginPage = this;
         string openId = PlayerPrefs.GetString("weixin_openId");
         if (openId == string.Empty || openId == null)
         {
@@ -253,6 +259,7 @@ public class LoginContorller : MonoBehaviour
     //登录验证
     public void LoginVerify(EventBase eb)
     {
+        if (this != (loginPage ?? instance_password)) return;
         string json = eb.eventValue.ToString();
         UserData data = JsonUtility.FromJson<UserData>(json);
         Debug.Log("eb.eventValue.ToString()=" + json);
@@ -281,6 +288,11 @@ public class LoginContorller : MonoBehaviour
         }
         else
         {
+            if (data.data == null || data.data.Count == 0)
+            {
+                Tips.Show(data.msg);
+                return;
+            }
             UserAccountInformation userData = data.data[0];
             if (data.state == 0)
             {
@@ -332,6 +344,7 @@ public class LoginContorller : MonoBehaviour
     #region QQ,WeCharCallback
     public void GetLogin(EventBase eb)
     {
+        if (this != (loginPage ?? instance_password)) return;
         UserData userdata = JsonUtility.FromJson<UserData>(eb.eventValue.ToString());
 
         if (userdata.state == 0)
@@ -395,7 +408,7 @@ public class LoginContorller : MonoBehaviour
                 textTime.color = Color.white;
             }
         }
-        else
+        else if (btn_getCode != null)
         {
             Tips.Show(data.msg);
         }

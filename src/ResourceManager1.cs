@@ -32,6 +32,7 @@ public class ResourceManager1 {
     static IEnumerator WaitLoad(string fileName, LoadCallBack cb) {
         if (WWWDir.ContainsKey(fileName) && WWWDir[fileName] != null) {
             cb(WWWDir[fileName]);
+            yield break;
         }
         WWW wwwTexture = new WWW("file://" + fileName);
         Debug.Log(wwwTexture.url);

@@ -243,7 +243,7 @@ public class StepAction
                 }
                 else if (optionContent.Length == 1)
                 {
-                    StepInfo tempInfo = SearchStepInfoByID(info.NextStep);
+                    StepInfo tempInfo = SearchStepInfoByID(optionContent[0]);
                     ShowStep(tempInfo, tf);
                     return tempInfo;
                 }

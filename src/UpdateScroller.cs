@@ -33,12 +33,14 @@ public class UpdateScroller : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         RectTransform left = null;
         RectTransform right = null;
         float totalheight = 0;
+        int rows = 0;
         foreach (Transform item in transform) {
             if (item.gameObject.name=="rightmenu") {
                 continue;
             }
             RectTransform rectitem = item as RectTransform;
             totalheight += rectitem.rect.height;
+            rows++;
             if (up == null) {
                 up = rectitem;
             }
@@ -74,7 +76,7 @@ public class UpdateScroller : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         }
         var layout = GetComponent<VerticalLayoutGroup>();
         if (layout != null) {
-            totalheight += layout.spacing * transform.childCount + layout.padding.top + layout.padding.bottom;
+            totalheight += layout.spacing * (rows - 1) + layout.padding.top + layout.padding.bottom;
         }
         GetComponent<RectTransform>().sizeDelta = new Vector2(right.rect.xMax - left.rect.xMin, totalheight);
     }

@@ -17,5 +17,6 @@ public class LocationResult
 [System.Serializable]
 public class AddressComponent
 {
+    public string province;
     public string city;
 }

@@ -19,6 +19,7 @@ public class VideoList : MonoBehaviour {
 
     private void InitData() {
         VideoInfoList info = LoadJson.LoadJsonFromFile<VideoInfoList>("VideoInfo");
+        datalist.Clear();
         foreach (var item in info.list) {
             if (item.CourseType == "2") {
                 datalist.Add(item);
@@ -34,6 +35,7 @@ public class VideoList : MonoBehaviour {
         Transform contentTrans = transform.Find("Scroll View/Viewport/Content").transform;
         InitData();
         Debug.Log("init");
+        VideoListItem.list.Clear();
         foreach (var vd in chapterlist) {
             GameObject go = UIBase.Show("ChapterItem", contentTrans);
             ChapterListPanel chapterpanle = go.AddComponent<ChapterListPanel>();

@@ -151,8 +151,10 @@ public class VideoManager : VideoManagerBase
                 Debug.Log("Unstalled");
                 break;
             case MediaPlayerEvent.EventType.Error:
+                mediaplayer.m_VideoPath = string.Empty;
                 if (state == VideoState.play)
                 {
+                    SetState(VideoState.wait);
                 }
                 break;
         }
@@ -427,7 +429,7 @@ public class VideoManager : VideoManagerBase
                     {
                         ServerEvent.GetPlayUrl(_videoInfo.ID, string.Empty, string.Empty);
                     }
-                    else
+                    else if (mediaplayer.m_VideoPath != videourl)
                     {
                         mediaplayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, videourl, autoplay);
                     }

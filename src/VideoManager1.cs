@@ -247,6 +247,7 @@ public class VideoManager1 : MonoBehaviour
                     }
                 }
             }
+            Destroy(obj);
             Tips.Show("没有相关题库");
         });
 
@@ -342,7 +343,7 @@ public class VideoManager1 : MonoBehaviour
     //切换状态
     void SetState(VideoState sta)
     {
-        if (state == VideoState.inited)
+        if (sta == VideoState.inited)
         {
             ResetVideo();
         }
@@ -570,10 +571,10 @@ public class VideoManager1 : MonoBehaviour
         }
         else if (state == VideoState.play)
         {
-            if (videoPlayer.isPlaying && videoPlayer.frame == (long)videoPlayer.frameCount)
+            if (videoPlayer.isPlaying && videoPlayer.frame >= (long)videoPlayer.frameCount - 1)
             {
                 Debug.Log("播放完成！");
-                if (_videoInfo != null)
+                if (_videoInfo != null && _videoInfo.stars == 0)
                 {
                     _videoInfo.stars = 1;
                 }
@@ -602,7 +603,7 @@ public class VideoManager1 : MonoBehaviour
         else
         { }
         //UI
-        if (move_down != null && move_down.gameObject.activeSelf)
+        if (move_down != null && (move_down.gameObject.activeSelf || full_move_down.gameObject.activeSelf))
         {
             if (state == VideoState.inited)
             {

@@ -154,9 +154,16 @@ public class AccountTests
     [Fact]
     public void GpsAddressFillsTheLocation()
     {
-        Player p = LoggedIn("13900000024");
-        Assert.True(WaitFor(() => Active(Info.TrimEnd('/')) && Text(Info + "Bg/btn_GetLocation/Text_location") != "选择地区"));
-        Assert.Equal("北京市,北京市", Text(Info + "Bg/btn_GetLocation/Text_location"));
-        Assert.Equal("北京市", Player.Find(Info.TrimEnd('/')).GetComponent<GetUserInfo>().userAddrCity);
+        System.Environment.SetEnvironmentVariable("UNITY_LOCATION", "23.13,113.26");
+        try
+        {
+            Player p = LoggedIn("13900000024");
+            Assert.True(WaitFor(() => Active(Info.TrimEnd('/')) && Text(Info + "Bg/btn_GetLocation/Text_location") != "选择地区"));
+            Assert.Equal("广东省广州市,广州市", Text(Info + "Bg/btn_GetLocation/Text_location"));
+            GetUserInfo info = Player.Find(Info.TrimEnd('/')).GetComponent<GetUserInfo>();
+            Assert.Equal("广东省", info.userAddrProvince);
+            Assert.Equal("广州市", info.userAddrCity);
+        }
+        finally { System.Environment.SetEnvironmentVariable("UNITY_LOCATION", null); }
     }
 }

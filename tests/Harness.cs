@@ -50,8 +50,6 @@ public static class Harness
         Engine.Reset();
         typeof(EventDispatcher).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Main.formList.Clear();
-        VideoList.datalist.Clear();
-        VideoListItem.list.Clear();
         LoginContorller.versionlist.Clear();
         Cache.userData = null;
         MainForm.valuechange = false;

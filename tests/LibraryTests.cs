@@ -36,7 +36,7 @@ public class LibraryTests
         string data = AssetBundleLoader.StreamingAssetsPath2Url("data.data");
         List<string> got = new List<string>();
         AssetBundleLoader.LoadRS(SourceType.Streaming, version, (www, u) => got.Add("one:" + u + ":" + www.text.Contains("Version")), "u");
-        AssetBundleLoader.LoadBatchRS(SourceType.Streaming, new List<string> { "Version1.txt", "data.data" },
+        AssetBundleLoader.LoadBatchRS(SourceType.Streaming, new List<string> { "Version1.txt", "no/such/file", "data.data" },
             (www, u) => got.Add("batch:" + (www.assetBundle != null)), null, (urls, u) => got.Add("done:" + urls.Count), null);
         Queue<KeyValuePair<string, AssetBundleLoader.CallbackDel>> queue = new Queue<KeyValuePair<string, AssetBundleLoader.CallbackDel>>();
         queue.Enqueue(new KeyValuePair<string, AssetBundleLoader.CallbackDel>(data, (www, u) => got.Add("q1")));
@@ -44,9 +44,11 @@ public class LibraryTests
         AssetBundleLoader.LoadQueue(queue, () => got.Add("queue done"));
         AssetBundleLoader.Wait(1, u => got.Add("waited"));
         AssetBundleLoader.LoadRS("file:///no/such/file", (www, u) => got.Add("never"));
-        Assert.True(WaitFor(() => got.Count == 8), string.Join(",", got));
+        AssetBundleLoader.LoadPlatformLevelRS("data.data", "level", (a, u) => got.Add("level:" + a.progress), null, (a, u) => got.Add("loaded:" + a.isDone), null);
+        Assert.True(WaitFor(() => got.Count == 10), string.Join(",", got));
         Assert.Contains("one:u:True", got);
-        Assert.Equal(new[] { "batch:False", "batch:True", "done:2" }, got.FindAll(g => g.StartsWith("batch") || g.StartsWith("done")));
+        Assert.Equal(new[] { "batch:False", "batch:True", "done:3" }, got.FindAll(g => g.StartsWith("batch") || g.StartsWith("done")));
+        Assert.Equal(new[] { "level:0.9", "loaded:True" }, got.FindAll(g => g.StartsWith("l")));
         Assert.Equal(new[] { "q1", "q2", "queue done" }, got.FindAll(g => g.StartsWith("q")));
         Assert.Contains("waited", got);
         Assert.DoesNotContain("never", got);

@@ -39,12 +39,17 @@ public class LoginTests
         Login(p, "13900000002", "wrong");
         Assert.True(WaitFor(() => Tip("账号或密码错误")));
         Assert.False(Active("Canvas/MainPanel"));
+        EventDispatcher.Instance().DispatchEvent(DispatcherEventName.LOGIN, "{\"type\":\"login\",\"state\":2,\"msg\":\"帐号被冻结\",\"data\":[]}");
+        Assert.True(WaitFor(() => Tip("帐号被冻结")));
         Login(p, "13900000002", "right");
         Assert.True(WaitFor(() => Active("Canvas/MainPanel")));
         Assert.True(Active("Canvas/MainPanel/Bottom/zhuye/On"));
         Assert.True(Active("Canvas/FullScreen/UserInfoPanel(Clone)"));
         Assert.Single(GameObject.Find("FullScreen").GetComponentsInChildren<GetUserInfo>());
-        Assert.True(WaitFor(() => ServerText().Contains("getVideoInfoList")));
+        string list = "'getVideoInfoList','data':{ 'userId':'" + Cache.userData.data[0].userId + "'}";
+        Assert.True(WaitFor(() => ServerText().Contains(list)));
+        p.Execute("wait 0.5");
+        Assert.Equal(ServerText().IndexOf(list), ServerText().LastIndexOf(list));
     }
 
     [Fact]

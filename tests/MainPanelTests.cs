@@ -2,6 +2,7 @@
  * Jobs 12 to 15, 20 and 21: the main panel's tabs, home page, material page, practice page and
  * settings.
  */
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,6 +37,7 @@ public class MainPanelTests
     public void HomeNumbersCoursesShowsServerStarsAndTheChosenCourse()
     {
         Player p = WithStars("13900000031", "1", "1", "2", "3");
+        Assert.Equal(VideoList.datalist.Select(v => v.ID).Distinct().Count(), VideoListItem.list.Count);
         string b = Home + "Courses/Content/Courses_Button(Clone)";
         Assert.Equal("一", Text(b + "/Text"));
         Assert.Equal("六", Text(b + "#6/Text"));

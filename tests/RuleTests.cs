@@ -38,16 +38,18 @@ public class RuleTests
         Assert.Equal("s5", StepAction.NetStep(Step("A:s4|B:s5"), tf, "B").StepID);
         Assert.Equal("s4", StepAction.NetStep(Step("X:s4|B:s5"), tf, "B").StepID);
         Assert.Equal("s2", StepAction.NetStep(Step("s2"), tf, "C").StepID);
+        Assert.Equal("s5", StepAction.NetStep(Step("A:s4|s5"), tf, "B").StepID);
         Assert.Null(StepAction.NetStep(Step("A:s4"), tf, "C"));
         Assert.Null(StepAction.NetStep(Step(""), tf, "A"));
-        Assert.Equal(3, tf.childCount);
+        Assert.Equal(4, tf.childCount);
     }
 
     [Fact]
     public void AssetPathsJoinUnderTheirFolder()
     {
         Assert.Equal("/app/Data/ui/main.ab", AssetBundleLoader.AssetPath2FullPath("/app/Data", "/ui/main.ab"));
-        Assert.Equal(string.Empty, AssetBundleLoader.AssetPath2FullPath("app", "/app/x"));
+        Assert.Equal("/app/x", AssetBundleLoader.AssetPath2FullPath("app", "/app/x"));
+        Assert.Equal("/app/Data/ui/main.ab", AssetBundleLoader.AssetPath2FullPath("/app/Data", "/app/Data/ui/main.ab"));
         Assert.Equal("file:///app/Data/a b", AssetBundleLoader.Path2Url("/app/Data", "a b"));
         Assert.Equal("http://h/dir/x/y.png", AssetBundleLoader.CombineUrl("http://h/dir/", "\\x\\y.png"));
         Assert.Equal(string.Empty, AssetBundleLoader.CombineUrl("http://h", null));
