@@ -37,7 +37,7 @@ public class AppManager : MonoBehaviour
     /// <summary>
     /// 有保存的登录信息则直接进入主界面，否则显示登录界面
     /// </summary>
-    public void AutoLgoin()
+    public void AutoLogin()
     {
         DataAction.Init();
         panel_start.SetActive(true);

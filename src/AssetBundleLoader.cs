@@ -393,14 +393,14 @@ public class AssetBundleLoader : MonoBehaviour
     #region 加载AssetBundle场景，加载一个场景，加载过程中显示进度
     //加载AssetBundle场景，加载一个场景，加载过程中显示进度
     public void LoadAssetBundleLevel(string url, string levelName, LoadingBarDel callback, object callbackUserdata, 
-                                     LevelFinishDel finish, object finishCallback)
+                                     LevelFinishDel finish, object finishUserdata)
     {
-        StartCoroutine(LoadAssetBundleLevelImpl(url, levelName, callback, callbackUserdata, finish, finishCallback));
+        StartCoroutine(LoadAssetBundleLevelImpl(url, levelName, callback, callbackUserdata, finish, finishUserdata));
     }
     
     //加载AssetBundle场景，加载一个场景，加载过程中显示进度
     private IEnumerator LoadAssetBundleLevelImpl(string url, string levelName, LoadingBarDel callback, object callbackUserdata, 
-                                                 LevelFinishDel finish, object finishCallback)
+                                                 LevelFinishDel finish, object finishUserdata)
     {
         url = url.Replace(" ", "%20");
         WWW www = new WWW(url);
@@ -437,7 +437,7 @@ public class AssetBundleLoader : MonoBehaviour
                 // The finish delegate gets the same AsyncOperation, and the bundle is unloaded
                 // only afterward. Passing false keeps the objects of the scene that has already
                 // loaded.
-                finish(async, finishCallback);
+                finish(async, finishUserdata);
             }
             if (bundle != null) 
             {
@@ -449,33 +449,33 @@ public class AssetBundleLoader : MonoBehaviour
     //加载一个场景(这个场景存储在WEB服务器上) async加载需要unity4.0以上支持
     //加载AssetBundle场景，加载一个场景，加载过程中显示进度
     public void LoadAssetBundleLevel(SourceType type, string assetPath, string levelName, LoadingBarDel callback, 
-                                     object callbackUserdata, LevelFinishDel finish, object finishCallback)
+                                     object callbackUserdata, LevelFinishDel finish, object finishUserdata)
     {
         switch (type)
         {
             case SourceType.Data:
             {
-                LoadAssetBundleLevel(AssetBundleLoader.DataPath2Url(assetPath), levelName, callback, callbackUserdata, finish, finishCallback);
+                LoadAssetBundleLevel(AssetBundleLoader.DataPath2Url(assetPath), levelName, callback, callbackUserdata, finish, finishUserdata);
                 break;
             }
             case SourceType.Persistent:
             {
-                LoadAssetBundleLevel(AssetBundleLoader.PersistentDataPath2Url(assetPath), levelName, callback, callbackUserdata, finish, finishCallback);
+                LoadAssetBundleLevel(AssetBundleLoader.PersistentDataPath2Url(assetPath), levelName, callback, callbackUserdata, finish, finishUserdata);
                 break;
             }
             case SourceType.Streaming:
             {
-                LoadAssetBundleLevel(AssetBundleLoader.StreamingAssetsPath2Url(assetPath), levelName, callback, callbackUserdata, finish, finishCallback);
+                LoadAssetBundleLevel(AssetBundleLoader.StreamingAssetsPath2Url(assetPath), levelName, callback, callbackUserdata, finish, finishUserdata);
                 break;
             }
         }
     }
     public static void LoadLevelRS(SourceType type, string assetPath, string levelName, LoadingBarDel callback,
-                                   object callbackUserdata, LevelFinishDel finish, object finishCallback)
+                                   object callbackUserdata, LevelFinishDel finish, object finishUserdata)
     {
         // Depends on Instance, so an AssetBundleLoader must exist in the scene to run the
         // coroutine.
-        AssetBundleLoader.Instance.LoadAssetBundleLevel(type, assetPath, levelName, callback, callbackUserdata, finish, finishCallback);
+        AssetBundleLoader.Instance.LoadAssetBundleLevel(type, assetPath, levelName, callback, callbackUserdata, finish, finishUserdata);
     }
 
     //读取平台资源

@@ -59,7 +59,7 @@ public class ByteBuffer
         buffer = reader.ReadBytes(len);
         return Encoding.UTF8.GetString(buffer);
     }
-    public int ReadInit()
+    public int ReadInt()
     {
         return reader.ReadInt32();
     }

@@ -80,7 +80,7 @@ public class CheckUpdate : MonoBehaviour
 		else
 		{
 
-			AppManager.instance.AutoLgoin();
+			AppManager.instance.AutoLogin();
 		}
 
     }
@@ -238,7 +238,7 @@ public class CheckUpdate : MonoBehaviour
 	void CloseUpdate()
 	{
 		Destroy (this.gameObject);
-		AppManager.instance.AutoLgoin();
+		AppManager.instance.AutoLogin();
 	}
 
 	static bool IsDataRelativeName(string name)
@@ -450,22 +450,22 @@ public class CheckUpdate : MonoBehaviour
     {
         try
         {
-            AndroidJavaClass up = new AndroidJavaClass("android.content.Intent");
-            string ACTION_VIEW = up.GetStatic<string>("ACTION_VIEW");
-            int FLAG_ACTIVITY_NEW_TASK = up.GetStatic<int>("FLAG_ACTIVITY_NEW_TASK");
+            AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+            string ACTION_VIEW = intentClass.GetStatic<string>("ACTION_VIEW");
+            int FLAG_ACTIVITY_NEW_TASK = intentClass.GetStatic<int>("FLAG_ACTIVITY_NEW_TASK");
 
             AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent", ACTION_VIEW);
-            AndroidJavaObject javaObj = new AndroidJavaObject("java.io.File", path);
+            AndroidJavaObject file = new AndroidJavaObject("java.io.File", path);
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("fromFile", javaObj);
+            AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("fromFile", file);
             intent.Call<AndroidJavaObject>("setDataAndType", uri, "application/vnd.android.package-archive");
             intent.Call<AndroidJavaObject>("addFlags", FLAG_ACTIVITY_NEW_TASK);
             intent.Call<AndroidJavaObject>("setClassName", "com.android.packageinstaller", "com.android.packageinstaller.PackageInstallerActivity");
 
-            AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo1 = jo.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
             
-            jo1.Call("startActivity", intent);
+            currentActivity.Call("startActivity", intent);
             
             return true;
         }
@@ -633,17 +633,17 @@ public class CheckUpdate : MonoBehaviour
     {
         if (!Application.isEditor)
         {
-            AndroidJavaClass up = new AndroidJavaClass("android.content.Intent");
+            AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
             AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
-            intent.Call<AndroidJavaObject>("setAction", up.GetStatic<string>("ACTION_VIEW"));
-            AndroidJavaClass jc = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject jo = jc.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + appPkg);
-            intent.Call<AndroidJavaObject>("setData", jo);
+            intent.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_VIEW"));
+            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+            AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + appPkg);
+            intent.Call<AndroidJavaObject>("setData", uri);
             intent.Call<AndroidJavaObject>("setPackage", marketPkg);
             
-            AndroidJavaClass jo1 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo2 = jo1.GetStatic<AndroidJavaObject>("currentActivity");
-            jo2.Call("startActivity", intent);
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            currentActivity.Call("startActivity", intent);
         }
     }
 

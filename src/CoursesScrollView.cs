@@ -285,7 +285,7 @@ public class CoursesScrollView : MonoBehaviour
 
         if (nowBtnIndex != -1)
         {
-            Text text1 = btnList[nowBtnIndex].transform.Find("Text").GetComponent<Text>();
+            Text lastText = btnList[nowBtnIndex].transform.Find("Text").GetComponent<Text>();
 
             btnList[nowBtnIndex].transform.Find("Image").GetComponent<Image>().DOColor(new Color(1, 1, 1, 0), 0.2f);
             btnList[nowBtnIndex].transform.Find("Stars").gameObject.SetActive(true);
@@ -293,27 +293,27 @@ public class CoursesScrollView : MonoBehaviour
             //未选中初始化文字
             if (MainForm.videolist[nowBtnIndex].stars != 0)
             {
-                ChangeTextColor(text1, CoursesItemType.Y);
+                ChangeTextColor(lastText, CoursesItemType.Y);
             }
         }
         
         nowBtnIndex = i;
 
         //按下的button移动到中心位置
-        float _moveX = content.transform.position.x + (originPoint.x - btnList[i].transform.position.x);
-        content.transform.DOMoveX(_moveX, 0.2f).OnComplete(delegate { itemIsMove = false; });
+        float moveX = content.transform.position.x + (originPoint.x - btnList[i].transform.position.x);
+        content.transform.DOMoveX(moveX, 0.2f).OnComplete(delegate { itemIsMove = false; });
 
         btnList[i].transform.Find("Image").GetComponent<Image>().DOColor(new Color(1, 1, 1, 1), 0.2f);
         btnList[i].transform.Find("Stars").gameObject.SetActive(false);
 
-        Text text2 = btnList[i].transform.Find("Text").GetComponent<Text>();
+        Text text = btnList[i].transform.Find("Text").GetComponent<Text>();
         if (MainForm.videolist[i].stars != 0)
         {
             //选中后文字颜色改变
-            ChangeTextColor(text2, CoursesItemType.Y_X);
+            ChangeTextColor(text, CoursesItemType.Y_X);
         }
 
-        MainForm.instance.ChangeVideBg(i);
+        MainForm.instance.ChangeVideoBg(i);
     }
 
     private void Update()

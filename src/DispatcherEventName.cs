@@ -14,7 +14,7 @@ public class DispatcherEventName {
     /// <summary>
     /// 获取收到的验证码通知
     /// </summary>
-    public static string VERIFCATION_CODE = ServerEventName.verificationCode.ToString();
+    public static string VERIFICATION_CODE = ServerEventName.verificationCode.ToString();
     /// <summary>
     /// 注册事件
     /// </summary>		

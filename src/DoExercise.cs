@@ -42,10 +42,10 @@ public class DoExercise : MonoBehaviour
                 go.AddComponent<ChoiceQuestion>().Show(q, number);
             }
         }
-        StartCoroutine(SelfAdaptionHight());
+        StartCoroutine(SelfAdaptionHeight());
     }
 
-    public IEnumerator SelfAdaptionHight()
+    public IEnumerator SelfAdaptionHeight()
     {
         return SelfAdaptionTools.UpdateSizeFitter(content.gameObject);
     }

@@ -25,7 +25,7 @@ public class GatLocation : MonoBehaviour
 
 
     //全市列表
-    LocationList localist;
+    LocationList locationList;
     //返回
     public Button btn_back;
 
@@ -41,7 +41,7 @@ public class GatLocation : MonoBehaviour
     public List<Button> listbtn = new List<Button>();
     /// <summary>
     /// Child objects are found by fixed paths, so the prefab hierarchy must use these names. The
-    /// city list is loaded before RecommendCity runs, since that method reads localist.
+    /// city list is loaded before RecommendCity runs, since that method reads locationList.
     /// </summary>
     void Start()
     {
@@ -51,10 +51,10 @@ public class GatLocation : MonoBehaviour
 
         //LoadJson
         LocationList list = new LocationList();
-        // A null result leaves the recommended list empty, since RecommendCity checks localist
+        // A null result leaves the recommended list empty, since RecommendCity checks locationList
         // before building buttons.
         list = LoadJson.LoadJsonFromFile<LocationList>("city");
-        localist = list;
+        locationList = list;
 
 
         //content
@@ -78,15 +78,15 @@ public class GatLocation : MonoBehaviour
     {
         // "Item" is a hidden template; each clone is activated and parented under content.
         GameObject item = transform.Find("Item").gameObject;
-        if (localist != null)
+        if (locationList != null)
         {
-            for (int i = 0; i < localist.provinces.Count; i++)
+            for (int i = 0; i < locationList.provinces.Count; i++)
             {
                 GameObject insItem = GameObject.Instantiate<GameObject>(item, content);
                 insItem.SetActive(true);
                 // Only the first city of each province is used, so every province needs at least
                 // one city; for provinces A (cities X, Y) and B (Z) the buttons read X and Z.
-                insItem.transform.Find("Text").GetComponent<Text>().text = localist.provinces[i].citys[0].citysName;
+                insItem.transform.Find("Text").GetComponent<Text>().text = locationList.provinces[i].citys[0].citysName;
 
                 // listbtn's index equals the province index i, which BtnAddEvent relies on to find
                 // the button just added.
@@ -112,13 +112,13 @@ public class GatLocation : MonoBehaviour
         // The button's label is read back and searched for as a substring of every city name; a
         // hit builds "province,city" and hands it to Back.
         string s = listbtn[index].transform.Find("Text").GetComponent<Text>().text;
-        for (int i = 0; i < localist.provinces.Count; i++)
+        for (int i = 0; i < locationList.provinces.Count; i++)
         {
-            for (int j = 0; j < localist.provinces[i].citys.Count; j++)
+            for (int j = 0; j < locationList.provinces[i].citys.Count; j++)
             {
-                if (localist.provinces[i].citys[j].citysName.Contains(s))
+                if (locationList.provinces[i].citys[j].citysName.Contains(s))
                 {
-                    str_location = localist.provinces[i].provinceName + "," + localist.provinces[i].citys[j].citysName;
+                    str_location = locationList.provinces[i].provinceName + "," + locationList.provinces[i].citys[j].citysName;
                     Back();
                     return;
                 }
@@ -160,17 +160,17 @@ public class GatLocation : MonoBehaviour
         // s only records whether anything matched; it ends as the last match, and empty means no
         // results.
         string s = string.Empty;
-        for (int i = 0; i < localist.provinces.Count; i++)
+        for (int i = 0; i < locationList.provinces.Count; i++)
         {
-            for (int j = 0; j < localist.provinces[i].citys.Count; j++)
+            for (int j = 0; j < locationList.provinces[i].citys.Count; j++)
             {
 
-                if (localist.provinces[i].citys[j].citysName.Contains(str))
+                if (locationList.provinces[i].citys[j].citysName.Contains(str))
                 {
                     // tempStr is declared inside the loop, so each button's lambda captures its
                     // own "province,city"; typing text shared by two city names gives two buttons
                     // with different values.
-                    string tempStr = localist.provinces[i].provinceName + "," + localist.provinces[i].citys[j].citysName;
+                    string tempStr = locationList.provinces[i].provinceName + "," + locationList.provinces[i].citys[j].citysName;
                     s = tempStr;
 
                     GameObject insItem = GameObject.Instantiate<GameObject>(item, contents.transform);

@@ -26,10 +26,10 @@ public class GetUserInfo : MonoBehaviour
 
 
     //关于位置：
-    private LocationService locationServer;
-    private LocationServiceStatus locationServerStatus;
+    private LocationService locationService;
+    private LocationServiceStatus locationServiceStatus;
     private LocationInfo locationInfo;
-    private bool isCould;
+    private bool isEnabledByUser;
     private float latitude, longitude;
     private bool islocation;
     //位置面板
@@ -73,21 +73,21 @@ public class GetUserInfo : MonoBehaviour
     void Start()
     {
         //位置按钮
-        btn_location.onClick.AddListener(OnLicationClick);
+        btn_location.onClick.AddListener(OnLocationClick);
         tog_boy.onValueChanged.AddListener((bool a) => OnToggleValueChanged(tog_boy));
         tog_girl.onValueChanged.AddListener((bool a) => OnToggleValueChanged(tog_girl));
         btn_ok.onClick.AddListener(OnBtnClick);
 
-        locationServer = Input.location;
-        isCould = locationServer.isEnabledByUser;
-        locationServerStatus = locationServer.status;
+        locationService = Input.location;
+        isEnabledByUser = locationService.isEnabledByUser;
+        locationServiceStatus = locationService.status;
         // Starts the service with a desired accuracy and update distance of 1 metre each;
         // islocation then lets Update poll it.
-        locationServer.Start(1, 1);
+        locationService.Start(1, 1);
         islocation = true;
 
     }
-    void OnLicationClick()
+    void OnLocationClick()
     {
         gatLocationPanel.SetActive(true);
     }
@@ -107,15 +107,15 @@ public class GetUserInfo : MonoBehaviour
     {
         // Coordinates are joined as "latitude,longitude" into the query of a reverse-geocoding
         // request that asks for JSON output.
-        string mGPS = latitude + "," + longitude;
-        string Url = "http://api.map.baidu.com/geocoder?location=" + mGPS + "&output=json";
-        WWW str = new WWW(Url);
-        yield return str;
+        string gps = latitude + "," + longitude;
+        string url = "http://api.map.baidu.com/geocoder?location=" + gps + "&output=json";
+        WWW www = new WWW(url);
+        yield return www;
         Debug.Log("位置已经确定");
         // An empty reply leaves the previous address fields unchanged.
-        if (!string.IsNullOrEmpty(str.text))
+        if (!string.IsNullOrEmpty(www.text))
         {
-            UserLocationData info = JsonUtility.FromJson<UserLocationData>(str.text);
+            UserLocationData info = JsonUtility.FromJson<UserLocationData>(www.text);
             // The label joins formatted_address and city; the province comes from addressComponent.
             string s = info.result.formatted_address + "," + info.result.addressComponent.city;
             text_location.text = s;
@@ -134,7 +134,7 @@ public class GetUserInfo : MonoBehaviour
             // non-zero coordinate.
             if (latitude == 0 && longitude == 0)
             {
-                locationInfo = locationServer.lastData;
+                locationInfo = locationService.lastData;
                 latitude = locationInfo.latitude;
                 longitude = locationInfo.longitude;
             }
@@ -144,7 +144,7 @@ public class GetUserInfo : MonoBehaviour
                 // repeated.
                 StartCoroutine(MyLocation());
                 //关闭定位功能：
-                locationServer.Stop();
+                locationService.Stop();
                 islocation = false;
             }
         }

@@ -85,24 +85,24 @@ public class LoadJson
     public static Texture2D LoadFromFile(String path)
     {
         string texpath = ResourceURL.DataPath + "Image/";
-        Texture2D text = new Texture2D(1, 1);
+        Texture2D texture = new Texture2D(1, 1);
         if (path.Contains("."))
         {
             if (!File.Exists(texpath + path)) {
 
                 return null;
             }
-            text.LoadImage(ReadPNG(texpath + path));
+            texture.LoadImage(ReadPNG(texpath + path));
         }
         else {
             if (!File.Exists(texpath + path+ ".png"))
             {
                 return null;
             }
-            text.LoadImage(ReadPNG(texpath + path + ".png"));
+            texture.LoadImage(ReadPNG(texpath + path + ".png"));
         }
 
-        return text;
+        return texture;
     }
 
     /// <summary>
@@ -132,12 +132,12 @@ public class LoadJson
     public static T LoadJsonFromFile<T>(string path)
     {
         Debug.Log("path====================" + path);
-        TextAsset TextTemp = null;
+        TextAsset textAsset = null;
         LoadBaseData();
-        TextTemp = myLoadedAssetBundle.LoadAsset<TextAsset>(path);
-        if (TextTemp != null && TextTemp.text.Length > 0)
+        textAsset = myLoadedAssetBundle.LoadAsset<TextAsset>(path);
+        if (textAsset != null && textAsset.text.Length > 0)
         {
-            return JsonUtility.FromJson<T>(TextTemp.text);
+            return JsonUtility.FromJson<T>(textAsset.text);
         }
         return default(T);
     }

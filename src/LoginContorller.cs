@@ -70,7 +70,7 @@ public class LoginContorller : MonoBehaviour
     void Start()
     {
         btn_login.onClick.AddListener(OnLoginBtnClick);
-        btn_QQ.onClick.AddListener(OnQQBtnClcik);
+        btn_QQ.onClick.AddListener(OnQQBtnClick);
         btn_WeChat.onClick.AddListener(OnWeChatBtnClick);
         btn_XY.onClick.AddListener(OnXieYiBtnClick);
         if (type == 1)
@@ -80,7 +80,7 @@ public class LoginContorller : MonoBehaviour
         else
         {
             btn_register.onClick.AddListener(OnRegisterClick);
-            btn_forget.onClick.AddListener(OnForgetCklick);
+            btn_forget.onClick.AddListener(OnForgetClick);
         }
 
         btn_change.onClick.AddListener(() =>
@@ -135,7 +135,7 @@ public class LoginContorller : MonoBehaviour
         go.transform.localScale = Vector3.one;
         go.AddComponent<PhoneRegisterController>().pt = PhoneType.Register;
     }
-    public void OnForgetCklick()
+    public void OnForgetClick()
     {
         GameObject go = GameObject.Instantiate(ResourceManager.Load("Start/forget"), transform) as GameObject;
         go.transform.localPosition = Vector3.zero;
@@ -170,7 +170,7 @@ public class LoginContorller : MonoBehaviour
             }
         }
     }
-    void OnQQBtnClcik()
+    void OnQQBtnClick()
     {
         Debug.Log("QQ 登录  ！！！！！！！！！！！！");
         loginPage = this;

@@ -82,7 +82,7 @@ public class MainForm : MonoBehaviour
     /// <summary>
     /// 选中第 i 个课程视频
     /// </summary>
-    public void ChangeVideBg(int i)
+    public void ChangeVideoBg(int i)
     {
         nowVideoInfo = videolist[i];
         studyView.ChangeContent(nowVideoInfo);

@@ -51,7 +51,7 @@ public class PanelStartController : MonoBehaviour
                 Destroy(xieyi);
             });
         });
-        btn_forget.onClick.AddListener(OnForgetCklick);
+        btn_forget.onClick.AddListener(OnForgetClick);
         btn_change.onClick.AddListener(() => { transform.parent.parent.GetComponent<ScrollRect>().DOHorizontalNormalizedPos(1, 0.5f).SetEase(Ease.Linear); });
     }
     //初始化
@@ -128,7 +128,7 @@ public class PanelStartController : MonoBehaviour
         go.AddComponent<PhoneRegisterController>().pt = PhoneType.Register;
     }
     //忘记密码
-    public void OnForgetCklick()
+    public void OnForgetClick()
     {
         GameObject go = GameObject.Instantiate(ResourceManager.Load("Start/forget"), transform) as GameObject;
         go.transform.localPosition = Vector3.zero;

@@ -43,7 +43,7 @@ public class QuestionBankStep : MonoBehaviour
                 return;
             }
         }
-        StepInfo next = StepAction.NetStep(current, content, choice);
+        StepInfo next = StepAction.NextStep(current, content, choice);
         if (next != null)
         {
             current = next;

@@ -25,7 +25,7 @@ public class RadioItemView:MonoBehaviour
         content = c;//单选按钮内容
         text.text = string.Empty;
         text_content.text = content;//按钮上的文本
-        StartCoroutine(SelfAdaptionHight());//修改框大小
+        StartCoroutine(SelfAdaptionHeight());//修改框大小
         btn.onClick.AddListener(OnBtnClick);
     }
 
@@ -53,7 +53,7 @@ public class RadioItemView:MonoBehaviour
     /// 自适应高度方法
     /// </summary>
     /// <returns></returns>
-    IEnumerator SelfAdaptionHight()
+    IEnumerator SelfAdaptionHeight()
     {
         yield return null;
         if (text_content.rectTransform.rect.height > 88)

@@ -14,20 +14,20 @@ public class SVSbjects : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     public bool isDrag;//是否拖拽
     private float targetHorizontalPosition;//设置滚动容器停止的位置
     private float offset;//偏移值为起始位置和结束位置的差
-    private float sbjestNumber;//物体每次移动的基本单位
+    private float moveUnit;//物体每次移动的基本单位
     public Transform[] ts = new Transform[5];//悬空转动的物体
     public float[] fs = new float[] {0,0.25f,0.5f,0.75f,1 };//ScrollRect.horizontalNormalizedPosition的值
 
     /// <summary>
     /// 初始化
     /// 给滚动事件注册一个委托用来打Log
-    /// 基本单位sbjestNumber你也可以根据你有多少个图标来处理 求一个定值
+    /// 基本单位moveUnit你也可以根据你有多少个图标来处理 求一个定值
     /// </summary>
     void Start()
     {
         rect = GetComponent<ScrollRect>();//获取ScrollRect组件
         rect.onValueChanged.AddListener((a) => { OnValueChanged(); });//给滚动注册一个Log 查看
-        sbjestNumber = 0.25f;
+        moveUnit = 0.25f;
         Init();
     }
     /// <summary>
@@ -74,7 +74,7 @@ public class SVSbjects : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         Debug.Log("sssss");
         if (eventData.position.x - offset < 0)//拖动的方向
         {
-            targetHorizontalPosition += sbjestNumber;
+            targetHorizontalPosition += moveUnit;
             if (targetHorizontalPosition >= 1)
             {
                 targetHorizontalPosition = 1;
@@ -82,7 +82,7 @@ public class SVSbjects : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         }
         else
         {
-            targetHorizontalPosition -= sbjestNumber;
+            targetHorizontalPosition -= moveUnit;
             if (targetHorizontalPosition <=0)
             {
                 targetHorizontalPosition = 0;

@@ -19,16 +19,16 @@ public class SelfAdaptionTools : MonoBehaviour
     public static string GetTimeStr(float times)
     {
         string str=string.Empty;
-        int mimute = (int)times / 60;
+        int minute = (int)times / 60;
         int seconds = (int)times  % 60;
-        string mimuteStr = mimute.ToString();
+        string minuteStr = minute.ToString();
         string secondStr = seconds.ToString();
         if (seconds < 10)
         {
             secondStr = "0"+seconds;
             
         }
-        str = mimuteStr+":"+secondStr;
+        str = minuteStr+":"+secondStr;
         return str;
         
     }

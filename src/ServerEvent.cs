@@ -44,22 +44,22 @@ public class ServerEvent
         SocketClient.GetInstance().SendMessage(buffer);//让客户端发送要说的话
     }
 
-    public static void Register(AccountType at, string _username, string _paeeword)
+    public static void Register(AccountType at, string _username, string _password)
     {
         Debug.Log(_username);
         if (at == AccountType.phone)
         {
             ByteBuffer buffer = new ByteBuffer();
-            string sendMsg = "{type:'register',data:{user:{phoneNumber:'" + Esc(_username) + "',password:'" + Esc(_paeeword) + "',accountType:'1'}}}";
+            string sendMsg = "{type:'register',data:{user:{phoneNumber:'" + Esc(_username) + "',password:'" + Esc(_password) + "',accountType:'1'}}}";
             buffer.WriteString(sendMsg);//客户端发送的数据格式为 JSon
             SocketClient.GetInstance().SendMessage(buffer);//让客户端发送要说的话
         }
     }
 
-    public static void Changepassword(string _username, string _paeeword)
+    public static void Changepassword(string _username, string _password)
     {
         ByteBuffer buffer = new ByteBuffer();
-        string sendMsg = "{type:'changePassword',data:{user:{phoneNumber:'" + Esc(_username) + "',newPassword:'" + Esc(_paeeword) + "'}}}";
+        string sendMsg = "{type:'changePassword',data:{user:{phoneNumber:'" + Esc(_username) + "',newPassword:'" + Esc(_password) + "'}}}";
         buffer.WriteString(sendMsg);//客户端发送的数据格式为 JSon
         SocketClient.GetInstance().SendMessage(buffer);//让客户端发送要说的话
     }

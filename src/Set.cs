@@ -31,7 +31,7 @@ public class Set : MonoBehaviour
     public void Init()
     {
         btn_update = this.transform.Find("bg/Button_update").GetComponent<Button>();
-        btn_update.onClick.AddListener(OnBtnUpDateClick);
+        btn_update.onClick.AddListener(OnBtnUpdateClick);
 
         btn_back = this.transform.Find("bg/Button_back").GetComponent<Button>();
         btn_back.onClick.AddListener(OnBtnBackClick);
@@ -40,7 +40,7 @@ public class Set : MonoBehaviour
         btn_returnLogin.onClick.AddListener(OnReturnLoginClick);
     }
 
-    public void OnBtnUpDateClick()
+    public void OnBtnUpdateClick()
     {
         if (subtime > 0) return;
         subtime = 1;

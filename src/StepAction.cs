@@ -3,7 +3,7 @@
  * branch rules to the next step. It also tracks a video's star count, which unlocks the exercise,
  * question-bank and bonus-box buttons and is saved through ServerEvent. A subject button and plain
  * version-data classes close the file. StepAction keeps one shared static step list, so Init must
- * run before GetLesson, SearchStepInfoByID or NetStep; NetStep finds the target step and passes it
+ * run before GetLesson, SearchStepInfoByID or NextStep; NextStep finds the target step and passes it
  * to ShowStep, which builds one prefab per step type. StudyVideoSchedule resolves its children and
  * sprites in Start; ChangeContent then stores a VideoInfo and restyles every button from its
  * stars, and the On...ed methods raise the stars by one and call
@@ -32,7 +32,7 @@ public class StepAction
     {
         if (inited) return;
         // Loads the StepInfo JSON once into the shared list that GetLesson, SearchStepInfoByID and
-        // NetStep read.
+        // NextStep read.
         stepInfoList = LoadJson.LoadJsonFromFile<StepInfoList>("StepInfo");
         inited = true;
     }
@@ -87,29 +87,29 @@ public class StepAction
          
                 // Instantiate with a parent keeps the prefab's local values, and the scale is then
                 // forced to 1 so the text shows at its designed size.
-                GameObject texPanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Text"), tf) as GameObject;
-                texPanel.transform.localScale = new Vector3(1, 1, 1);
-                texPanel.GetComponent<Text>().text = info.StepContent;
+                GameObject textPanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Text"), tf) as GameObject;
+                textPanel.transform.localScale = new Vector3(1, 1, 1);
+                textPanel.GetComponent<Text>().text = info.StepContent;
                 break;
             case StepType.图片资源:
                 // This prefab is created without a parent; SetParent(tf) below keeps world scale
                 // by default, which is why localScale is reset to 1 after it.
-                GameObject ImagPanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Image")) as GameObject;
+                GameObject imagePanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Image")) as GameObject;
                 Debug.Log("info.StepContent  :" + info.StepContent);
                 string path = "Image/" + info.StepContent;
                 // The sprite comes from Resources under Image/ plus StepContent; if nothing loads
                 // there, the Image gets a null sprite.
-                ImagPanel.GetComponent<Image>().sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
+                imagePanel.GetComponent<Image>().sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
                 // Resizes the Image to the sprite's pixel size, so pictures appear at their own
                 // dimensions rather than the prefab's.
-                ImagPanel.GetComponent<Image>().SetNativeSize();
-                ImagPanel.transform.SetParent(tf);
-                ImagPanel.transform.localScale = new Vector3(1, 1, 1);
+                imagePanel.GetComponent<Image>().SetNativeSize();
+                imagePanel.transform.SetParent(tf);
+                imagePanel.transform.localScale = new Vector3(1, 1, 1);
                 break;
             case StepType.播放视频:
 
-                GameObject vedoPanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Image"), tf) as GameObject;
-                vedoPanel.transform.localScale = new Vector3(1, 1, 1);
+                GameObject videoPanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Image"), tf) as GameObject;
+                videoPanel.transform.localScale = new Vector3(1, 1, 1);
                 
                 break;
             case StepType.答题:
@@ -212,7 +212,7 @@ public class StepAction
     /// NextStep holds entries separated by '|', each written as choice:StepID. Only the first entry
     /// that fits is shown, because each branch returns it; null when none fits.
     /// </summary>
-    public static StepInfo NetStep(StepInfo info, Transform tf, string Choice="X")
+    public static StepInfo NextStep(StepInfo info, Transform tf, string Choice="X")
     {
         if (string.IsNullOrEmpty(info.NextStep))
         {
@@ -332,7 +332,7 @@ public class StudyVideoSchedule : MonoBehaviour
         //拓展实验室
         expand.onClick.AddListener(OnExpandClick);
         //打开视频
-        btn_video.onClick.AddListener(OnOpenVideoCkick);
+        btn_video.onClick.AddListener(OnOpenVideoClick);
         //精品箱
         btn_Xbox.onClick.AddListener(OnOpenXboxClick);
     }
@@ -462,7 +462,7 @@ public class StudyVideoSchedule : MonoBehaviour
     /// <summary>
     /// 打开视频
     /// </summary>
-    void OnOpenVideoCkick()
+    void OnOpenVideoClick()
     {
         VideoManager vm = AppManager.instance.FullScreen.transform.Find("OpenVideo1").GetComponent<VideoManager>();
         // Reuses an existing OpenVideo1 object under the full-screen root and activates it before

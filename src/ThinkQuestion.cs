@@ -18,7 +18,7 @@ public class ThinkQuestion : MonoBehaviour
     /// </summary>
     public Text text_type;
 
-    public GameObject conrent;
+    public GameObject content;
 
     public GameObject showanswer;
 
@@ -50,7 +50,7 @@ public class ThinkQuestion : MonoBehaviour
         text_question = transform.Find("Text").GetComponent<Text>();
         text_ExerciseNumber = text_question.transform.Find("ExerciseNumber/Text").GetComponent<Text>();
         text_type = text_question.transform.Find("ExerciseNumber/Text_type").GetComponent<Text>();
-        conrent = transform.Find("Conrent_sk").gameObject;
+        content = transform.Find("Conrent_sk").gameObject;
         showanswer = transform.Find("ShowAnswer").gameObject;
         btn_show = transform.Find("ShowAnswer").GetComponent<Button>();
         btn_start = transform.Find("Button_start").GetComponent<Button>();
@@ -58,7 +58,7 @@ public class ThinkQuestion : MonoBehaviour
 
     void Start()
     {
-        conrent.SetActive(false);
+        content.SetActive(false);
         showanswer.SetActive(false);
 
         btn_show.onClick.AddListener(OnShowAnswerController);
@@ -111,7 +111,7 @@ public class ThinkQuestion : MonoBehaviour
     /// </summary>
     public ThinkItemView ItemInit()
     {
-        GameObject obj = (GameObject)Instantiate(ResourceManager1.Load("DoExercise/Item_sikao"),conrent.transform);
+        GameObject obj = (GameObject)Instantiate(ResourceManager1.Load("DoExercise/Item_sikao"),content.transform);
          //初始化
         List_Item.Add(obj.AddComponent<ThinkItemView>());
         return List_Item[List_Item.Count - 1];
@@ -120,7 +120,7 @@ public class ThinkQuestion : MonoBehaviour
     /// <summary>
     /// 开始做题
     /// </summary>
-    public void SatrtAnswer()
+    public void StartAnswer()
     {
         NextOption(1);
     }
@@ -141,11 +141,11 @@ public class ThinkQuestion : MonoBehaviour
         Destroy(showanswer);
 
         //为答案附加组件
-        GameObject obj = (GameObject)Instantiate(ResourceManager1.Load("DoExercise/Answer_sikao"),conrent.transform);
+        GameObject obj = (GameObject)Instantiate(ResourceManager1.Load("DoExercise/Answer_sikao"),content.transform);
         obj.transform.localScale = Vector3.one;
         obj.transform.Find("Scroll View/Viewport/Text_Content").GetComponent<Text>().text = question.AnswerParse;
-        StartCoroutine(SelfAdaptionHight());
-        StartCoroutine(transform.parent.parent.GetComponentInParent<DoExercise>().SelfAdaptionHight());
+        StartCoroutine(SelfAdaptionHeight());
+        StartCoroutine(transform.parent.parent.GetComponentInParent<DoExercise>().SelfAdaptionHeight());
         AppManager.instance.FullScreen.transform.Find("DoExercise(Clone)").GetComponent<DoExercise>().SubtractWrongTopic(question);    
     }
 
@@ -179,15 +179,15 @@ public class ThinkQuestion : MonoBehaviour
     /// </summary>
     public void OnStartClick()
     {
-        conrent.SetActive(true);
+        content.SetActive(true);
         showanswer.SetActive(true);
-        StartCoroutine(SelfAdaptionHight());
+        StartCoroutine(SelfAdaptionHeight());
 
         Destroy(btn_start.gameObject);
 
-        SatrtAnswer();
+        StartAnswer();
     }
-    IEnumerator SelfAdaptionHight()
+    IEnumerator SelfAdaptionHeight()
     {
         yield return null;
         gameObject.GetComponent<ContentSizeFitter>().enabled = false;

@@ -38,8 +38,8 @@ public class VideoList : MonoBehaviour {
         VideoListItem.list.Clear();
         foreach (var vd in chapterlist) {
             GameObject go = UIBase.Show("ChapterItem", contentTrans);
-            ChapterListPanel chapterpanle = go.AddComponent<ChapterListPanel>();
-            ChapterDir.Add(vd.ID, chapterpanle);
+            ChapterListPanel chapterPanel = go.AddComponent<ChapterListPanel>();
+            ChapterDir.Add(vd.ID, chapterPanel);
             go.transform.Find("title/Text").GetComponent<Text>().text = vd.Name;
             go.transform.Find("title/Image/Text").GetComponent<Text>().text = vd.ID;
         }

@@ -45,17 +45,17 @@ public class VideoListItem : MonoBehaviour {
 
     private string GetTimeStr(float times) {
         string temp = string.Empty;
-        int minus = (int)info.Times / 60;
+        int minutes = (int)info.Times / 60;
         int sec = (int)info.Times % 60;
-        string minusStr = minus.ToString();
+        string minutesStr = minutes.ToString();
         string secStr = sec.ToString();
-        if (minus < 10) {
-            minusStr = "0" + minus;
+        if (minutes < 10) {
+            minutesStr = "0" + minutes;
         }
         if (sec < 10) {
             secStr = "0" + sec;
         }
-        temp = minusStr + ":" + secStr;
+        temp = minutesStr + ":" + secStr;
         return temp;
     }
 

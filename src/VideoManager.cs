@@ -96,7 +96,7 @@ public class VideoManager : VideoManagerBase
         full = minpanel.transform.Find("move_up/full").GetComponent<Button>();
         full.onClick.AddListener(() =>
         {
-            SetFullsceen(true);
+            SetFullscreen(true);
 
         });
         min_back = minpanel.transform.Find("move_up/back").GetComponent<Button>();
@@ -109,13 +109,13 @@ public class VideoManager : VideoManagerBase
         full_back = fullpanel.transform.Find("move_up/back").GetComponent<Button>();
         full_back.onClick.AddListener(() =>
         {
-            SetFullsceen(false);
+            SetFullscreen(false);
 
         });
         full_full = fullpanel.transform.Find("move_up/full").GetComponent<Button>();
         full_full.onClick.AddListener(() =>
         {
-            SetFullsceen(false);
+            SetFullscreen(false);
 
         });
 
@@ -162,7 +162,7 @@ public class VideoManager : VideoManagerBase
         Debug.Log("Event: " + et.ToString());
     }
 
-    private void SetFullsceen(bool isfull)
+    private void SetFullscreen(bool isfull)
     {
         if (isfull)
         {
@@ -332,7 +332,7 @@ public class VideoManager : VideoManagerBase
         }
         else if (sta == VideoState.replay)
         {
-            SetFullsceen(false);
+            SetFullscreen(false);
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             
             ResetVideo(false);

@@ -39,8 +39,8 @@ public class VideoManager1 : MonoBehaviour
 
     private Transform waiticon;
     private Transform waiticon_full;
-    private UnityEngine.UI.RawImage MiniSceen;
-    private UnityEngine.UI.RawImage Fullsceen;
+    private UnityEngine.UI.RawImage MiniScreen;
+    private UnityEngine.UI.RawImage FullScreen;
 
     Transform Movieobj;
     Transform move_down;
@@ -50,8 +50,8 @@ public class VideoManager1 : MonoBehaviour
 
     public Texture2D blackTexture;
 
-    int hour;
-    int mint;
+    int minutes;
+    int seconds;
     float time;
 
     bool isdown;
@@ -75,8 +75,8 @@ public class VideoManager1 : MonoBehaviour
         }
         blackTexture = Resources.Load("black") as Texture2D;
         Movieobj = transform.Find("Scroll View/Content/Movie");
-        MiniSceen = Movieobj.GetComponent<UnityEngine.UI.RawImage>();
-        MiniSceen.texture = blackTexture;
+        MiniScreen = Movieobj.GetComponent<UnityEngine.UI.RawImage>();
+        MiniScreen.texture = blackTexture;
         Movieobj.transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
         {
             if (state == VideoState.inited) return;
@@ -101,7 +101,7 @@ public class VideoManager1 : MonoBehaviour
         full = move_up.transform.Find("full").GetComponent<UnityEngine.UI.Button>();
         full.onClick.AddListener(() =>
         {
-            SetFullsceen(true);
+            SetFullscreen(true);
         });
         //进入时的界面
         start = Movieobj.transform.Find("play").GetComponent<UnityEngine.UI.Button>();
@@ -130,16 +130,16 @@ public class VideoManager1 : MonoBehaviour
             SetState(VideoState.pause);
         });
         slider_video = move_down.transform.Find("SliderVideo").GetComponent<UnityEngine.UI.Slider>();
-        EventTriggerListener vide_ETL = EventTriggerListener.Get(slider_video.gameObject);
+        EventTriggerListener video_ETL = EventTriggerListener.Get(slider_video.gameObject);
         text_count = move_down.transform.Find("Text_count").GetComponent<UnityEngine.UI.Text>();
         Text_time = move_down.transform.Find("Text_time").GetComponent<UnityEngine.UI.Text>();
 
         //介绍界面
         text_title = transform.Find("Scroll View/Content/Image_intro/title").GetComponent<UnityEngine.UI.Text>();
         text_description = transform.Find("Scroll View/Content/Image_intro/Text").GetComponent<UnityEngine.UI.Text>();
-        Fullsceen = transform.Find("Scroll View/fullsceen").gameObject.GetComponent<UnityEngine.UI.RawImage>();
-        Fullsceen.texture = blackTexture;
-        Fullsceen.transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+        FullScreen = transform.Find("Scroll View/fullsceen").gameObject.GetComponent<UnityEngine.UI.RawImage>();
+        FullScreen.texture = blackTexture;
+        FullScreen.transform.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
         {
             if (state == VideoState.inited) return;
             if (full_move_down.gameObject.activeSelf)
@@ -154,37 +154,37 @@ public class VideoManager1 : MonoBehaviour
                 hideTime = maxhidTime;
             }
         });
-        waiticon_full = Fullsceen.transform.Find("wait");
-        full_move_down = Fullsceen.transform.Find("move_down");
-        full_move_up = Fullsceen.transform.Find("move_up");
-        full_back = Fullsceen.transform.Find("move_up/back").GetComponent<UnityEngine.UI.Button>();
+        waiticon_full = FullScreen.transform.Find("wait");
+        full_move_down = FullScreen.transform.Find("move_down");
+        full_move_up = FullScreen.transform.Find("move_up");
+        full_back = FullScreen.transform.Find("move_up/back").GetComponent<UnityEngine.UI.Button>();
         full_back.onClick.AddListener(() =>
         {
-            SetFullsceen(false);
+            SetFullscreen(false);
         });
-        full_full = Fullsceen.transform.Find("move_up/full").GetComponent<UnityEngine.UI.Button>();
+        full_full = FullScreen.transform.Find("move_up/full").GetComponent<UnityEngine.UI.Button>();
         full_full.onClick.AddListener(() =>
         {
-            SetFullsceen(false);
+            SetFullscreen(false);
         });
-        full_play = Fullsceen.transform.Find("move_down/play").GetComponent<UnityEngine.UI.Button>();
+        full_play = FullScreen.transform.Find("move_down/play").GetComponent<UnityEngine.UI.Button>();
         full_play.onClick.AddListener(() =>
         {
             SetState(VideoState.play);
         });
-        full_pause = Fullsceen.transform.Find("move_down/pause").GetComponent<UnityEngine.UI.Button>();
+        full_pause = FullScreen.transform.Find("move_down/pause").GetComponent<UnityEngine.UI.Button>();
         full_pause.onClick.AddListener(() =>
         {
             SetState(VideoState.pause);
         });
         slider_full = full_move_down.transform.Find("SliderVideo").GetComponent<UnityEngine.UI.Slider>();
         EventTriggerListener full_sliderETL = EventTriggerListener.Get(slider_full.gameObject);
-        vide_ETL.onDown += delegate (GameObject go)
+        video_ETL.onDown += delegate (GameObject go)
         {
             isdown = true;
         };
 
-        vide_ETL.onUp += delegate (GameObject go)
+        video_ETL.onUp += delegate (GameObject go)
         {
             isdown = false;
             SetState(VideoState.wait);
@@ -237,9 +237,9 @@ public class VideoManager1 : MonoBehaviour
             LessionAction.Init();
             foreach (var item in LessionAction.LessionList.list)
             {
-                foreach (var item1 in item.VedioUnlock)
+                foreach (var videoId in item.VedioUnlock)
                 {
-                    if (item1 == _videoInfo.ID)
+                    if (videoId == _videoInfo.ID)
                     {
                         SetState(VideoState.pause);
                         obj.AddComponent<QuestionBankStep>().Init(item);
@@ -318,26 +318,26 @@ public class VideoManager1 : MonoBehaviour
 
 
     //显示全屏
-    void SetFullsceen(bool isfull)
+    void SetFullscreen(bool isfull)
     {
         if (isfull)
         {
-            Fullsceen.gameObject.SetActive(true);
-            Fullsceen.texture = videoPlayer.texture;
-            Fullsceen.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
-            iTween.RotateTo(Fullsceen.gameObject, iTween.Hash("rotation", new Vector3(0, 0, -90), "time", 0.3f, "islocal", true));
+            FullScreen.gameObject.SetActive(true);
+            FullScreen.texture = videoPlayer.texture;
+            FullScreen.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+            iTween.RotateTo(FullScreen.gameObject, iTween.Hash("rotation", new Vector3(0, 0, -90), "time", 0.3f, "islocal", true));
             Vector2 parentsize = this.transform.parent.GetComponent<RectTransform>().sizeDelta;
-            Fullsceen.rectTransform.sizeDelta = new Vector2(parentsize.y, parentsize.x);
+            FullScreen.rectTransform.sizeDelta = new Vector2(parentsize.y, parentsize.x);
         }
         else
         {
-            iTween.RotateTo(Fullsceen.gameObject, iTween.Hash("rotation", new Vector3(0, 0, 0), "time", 0.1f, "islocal", true, "oncomplete", "SetActiveFalse", "oncompletetarget", gameObject));
-            Fullsceen.gameObject.SetActive(false);
+            iTween.RotateTo(FullScreen.gameObject, iTween.Hash("rotation", new Vector3(0, 0, 0), "time", 0.1f, "islocal", true, "oncomplete", "SetActiveFalse", "oncompletetarget", gameObject));
+            FullScreen.gameObject.SetActive(false);
         }
     }
 
     void SetActiveFalse() {
-        Fullsceen.gameObject.SetActive(false);
+        FullScreen.gameObject.SetActive(false);
     }
 
     //切换状态
@@ -390,9 +390,9 @@ public class VideoManager1 : MonoBehaviour
     void ResetVideo()
     {
         state = VideoState.inited;
-        MiniSceen.texture = blackTexture;
-        Fullsceen.texture = blackTexture;
-        Fullsceen.gameObject.SetActive(false);
+        MiniScreen.texture = blackTexture;
+        FullScreen.texture = blackTexture;
+        FullScreen.gameObject.SetActive(false);
         move_up.gameObject.SetActive(false);
         time_Count = 0;
         time_Current = 0;
@@ -476,19 +476,19 @@ public class VideoManager1 : MonoBehaviour
     {
         Debug.Log("Prepared!!!!!!!!!!!!!!!!!!!");
         SetState(VideoState.play);
-        MiniSceen.texture = videoPlayer.texture;
+        MiniScreen.texture = videoPlayer.texture;
         slider_video.maxValue = (float)videoPlayer.frameCount;
         slider_full.maxValue = (float)videoPlayer.frameCount;
         time = slider_video.maxValue / videoPlayer.frameRate;
-        hour = (int)time / 60;
-        mint = (int)time % 60;
+        minutes = (int)time / 60;
+        seconds = (int)time % 60;
         maxtime = SelfAdaptionTools.GetTimeStr(time);
     }
 
     private void ShowOtherList(VideoInfo info)
     {
-        Transform content_lessions = transform.Find("Scroll View/Content/Content_lessons");
-        foreach (Transform item in content_lessions)
+        Transform content_lessons = transform.Find("Scroll View/Content/Content_lessons");
+        foreach (Transform item in content_lessons)
         {
             Destroy(item.gameObject);
         }
@@ -498,7 +498,7 @@ public class VideoManager1 : MonoBehaviour
             if (info.Chapter == item.Chapter&&info.ID!=item.ID)
             {
                 VideoInfo meminfo = item;
-                var obj = UIBase.Show("OtherVideo",content_lessions);
+                var obj = UIBase.Show("OtherVideo",content_lessons);
                 obj.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
                  {
                      videoPlayer.Stop();
@@ -511,7 +511,7 @@ public class VideoManager1 : MonoBehaviour
                 }
             }
         }
-        StartCoroutine(SelfAdaptionTools.UpdateSizeFitter(content_lessions.gameObject));
+        StartCoroutine(SelfAdaptionTools.UpdateSizeFitter(content_lessons.gameObject));
     }
 
     private void StartPlay()
@@ -536,7 +536,7 @@ public class VideoManager1 : MonoBehaviour
         back.gameObject.SetActive(false);
         move_up.gameObject.SetActive(false);
         hideTime = maxhidTime;
-        MiniSceen.texture = videoPlayer.texture;   
+        MiniScreen.texture = videoPlayer.texture;   
     }
 
     System.Collections.IEnumerator Prepare()
@@ -628,8 +628,8 @@ public class VideoManager1 : MonoBehaviour
         if (videoPlayer.isPrepared)
         {
             time = (float)videoPlayer.time;
-            hour = (int)time / 60;
-            mint = (int)time % 60;
+            minutes = (int)time / 60;
+            seconds = (int)time % 60;
             Text_time.text = SelfAdaptionTools.GetTimeStr(time) + "/" + maxtime;
         }
     }

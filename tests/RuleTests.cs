@@ -35,12 +35,12 @@ public class RuleTests
         Harness.Start();
         StepAction.Init();
         Transform tf = new GameObject("steps").transform;
-        Assert.Equal("s5", StepAction.NetStep(Step("A:s4|B:s5"), tf, "B").StepID);
-        Assert.Equal("s4", StepAction.NetStep(Step("X:s4|B:s5"), tf, "B").StepID);
-        Assert.Equal("s2", StepAction.NetStep(Step("s2"), tf, "C").StepID);
-        Assert.Equal("s5", StepAction.NetStep(Step("A:s4|s5"), tf, "B").StepID);
-        Assert.Null(StepAction.NetStep(Step("A:s4"), tf, "C"));
-        Assert.Null(StepAction.NetStep(Step(""), tf, "A"));
+        Assert.Equal("s5", StepAction.NextStep(Step("A:s4|B:s5"), tf, "B").StepID);
+        Assert.Equal("s4", StepAction.NextStep(Step("X:s4|B:s5"), tf, "B").StepID);
+        Assert.Equal("s2", StepAction.NextStep(Step("s2"), tf, "C").StepID);
+        Assert.Equal("s5", StepAction.NextStep(Step("A:s4|s5"), tf, "B").StepID);
+        Assert.Null(StepAction.NextStep(Step("A:s4"), tf, "C"));
+        Assert.Null(StepAction.NextStep(Step(""), tf, "A"));
         Assert.Equal(4, tf.childCount);
     }
 
