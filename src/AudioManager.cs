@@ -11,7 +11,7 @@ public class AudioManager
     {
         GameObject gameObject = new GameObject(clip.name);
         gameObject.transform.position = position;
-        AudioSource audioSource = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
+        AudioSource audioSource = gameObject.AddComponent<AudioSource>();
         audioSource.clip = clip;
         // A spatialBlend of 1 makes the sound fully 3D, and the callers place it at the camera so
         // it stays at full volume.
@@ -20,13 +20,12 @@ public class AudioManager
         audioSource.Play();
         // The delay is the clip length times timeScale, with a floor of 0.01; for example, a 2 s
         // clip at timeScale 0.5 is destroyed after 1 s.
-        UnityEngine.Object.Destroy(gameObject, (float)(clip.length * ((Time.timeScale >= 0.01f) ? Time.timeScale : 0.01f)));
+        UnityEngine.Object.Destroy(gameObject, clip.length * ((Time.timeScale >= 0.01f) ? Time.timeScale : 0.01f));
         return audioSource;
     }
 
     public static AudioSource PlaySound(string name, bool islocal = true)
     {
-        object asset = null;
         // With islocal true the name is looked up under music/; with false it is used as the full
         // Resources path.
         string text = "music/" + name;
@@ -34,7 +33,7 @@ public class AudioManager
         {
             text = name;
         }
-        asset = Resources.Load(text);
+        object asset = Resources.Load(text);
         AudioListener audioListener = Camera.main.GetComponent<AudioListener>();
         // Adds a listener to the camera if it has none, so the clip can be heard.
         if (audioListener == null)
@@ -52,9 +51,8 @@ public class AudioManager
 
     public static void PlayBGM(string name)
     {
-        AudioClip audioclip = null;
         string path = "music/" + name;
-        audioclip = (Resources.Load(path) as AudioClip);
+        AudioClip audioclip = Resources.Load(path) as AudioClip;
         GameObject gameobject = Camera.main.gameObject;
         if (gameobject.GetComponent<AudioListener>() == null)
         {

@@ -44,7 +44,7 @@ public class BottomBtn : MonoBehaviour
         {
             OnBtnClick(btn_lianxi.gameObject);
 
-        }); ;
+        });
     }
 
     /// <summary>

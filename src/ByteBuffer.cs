@@ -42,7 +42,6 @@ public class ByteBuffer
     public void WriteString(string v)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(v);
-        string logStr = string.Empty; foreach (byte item in bytes) { logStr = logStr + item.ToString() + ","; }
         writer.Write((ushort)bytes.Length);
         writer.Write(bytes);
     }
@@ -55,8 +54,7 @@ public class ByteBuffer
     public string ReadString()
     {
         ushort len = ReadShort();
-        byte[] buffer = new byte[len];
-        buffer = reader.ReadBytes(len);
+        byte[] buffer = reader.ReadBytes(len);
         return Encoding.UTF8.GetString(buffer);
     }
     public int ReadInt()

@@ -255,8 +255,6 @@ public class CheckUpdate : MonoBehaviour
 
     void ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        string speed = string.Format("{0} kb/s", (e.BytesReceived / 1024d / sw.Elapsed.TotalSeconds).ToString("0.00"));
-        string progress = string.Format("{0}/{0} kb", (e.BytesReceived / 1024d).ToString("0"), (e.TotalBytesToReceive / 1024d).ToString("0"));
         speedstr = "文件更新中\n进度：" + e.ProgressPercentage + "%" + "\n已下载：" + (e.BytesReceived * 1.0 / 1024 / 1024).ToString("0.00") + "M";
         if (e.BytesReceived == e.TotalBytesToReceive)
         {
@@ -309,8 +307,7 @@ public class CheckUpdate : MonoBehaviour
 
 	public void SetLoadInfo(string msg)
 	{
-		Text txt = loadinfo;
-		txt.text = msg;
+		loadinfo.text = msg;
 	}
 
 	IEnumerator DownloadFunction(string uri, string saveFile)
@@ -341,13 +338,12 @@ public class CheckUpdate : MonoBehaviour
 			request.AddRange ((int)lStartPos);
 			print (lStartPos);
 		}
-		WebResponse res = request.GetResponse () as WebResponse;
+		WebResponse res = request.GetResponse ();
 		Stream ns = res.GetResponseStream ();
 
 		int len = 8*1024*1024;
 		byte[] nbytes = new byte[len];
-		int nReadSize = 0;
-		nReadSize = ns.Read (nbytes, 0, len);
+		int nReadSize = ns.Read (nbytes, 0, len);
 
 		double dTotalLength = countLength*1.0 / (1024*1024);
 		while (nReadSize > 0) 
@@ -407,19 +403,16 @@ public class CheckUpdate : MonoBehaviour
 				request.AddRange ((int)lStartPos);
 				print (lStartPos);
 			}
-			WebResponse res = request.GetResponse () as WebResponse;
+			WebResponse res = request.GetResponse ();
 			Stream ns = res.GetResponseStream ();
 
 			int len = 8*1024*1024;
 			byte[] nbytes = new byte[len];
-			int nReadSize = 0;
-			nReadSize = ns.Read (nbytes, 0, len);
+			int nReadSize = ns.Read (nbytes, 0, len);
 			while (nReadSize > 0) 
 			{
 				fs.Write (nbytes, 0, nReadSize);
 				nReadSize = ns.Read (nbytes, 0, len);
-				double dDownloadedLength = fs.Length * 1.0 / (1024 * 1024);
-				double dTotalLength = countLength*1.0 / (1024*1024);
 				speedstr = string.Format ("数据更新中 {0}/{1}", index, urilist.Count);
 				yield return false;
 			}
@@ -469,9 +462,8 @@ public class CheckUpdate : MonoBehaviour
             
             return true;
         }
-        catch (System.Exception exp)
+        catch (System.Exception)
         {
-            string str = "Error:" + exp.Message + " -- " + exp.StackTrace;
             return false;
         }
     }
@@ -501,9 +493,8 @@ public class CheckUpdate : MonoBehaviour
 
     public static void OnOpenStore()
     {
-        string brand = string.Empty;
         AndroidJavaClass build = new AndroidJavaClass("android.os.Build");
-        brand = build.GetStatic<string>("BRAND");
+        string brand = build.GetStatic<string>("BRAND");
 
         string market = string.Empty;
         switch (brand)

@@ -61,7 +61,7 @@ public class CoursesScrollView : MonoBehaviour
 
     public void StartStars(Button btn, int i)
     {
-        Transform star = btn.transform.Find("Stars").transform;
+        Transform star = btn.transform.Find("Stars");
         GameObject centre = star.Find("Star_centre").gameObject;
         GameObject left = star.Find("Star_left").gameObject;
         GameObject right = star.Find("Star_right").gameObject;

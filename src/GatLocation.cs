@@ -50,18 +50,16 @@ public class GatLocation : MonoBehaviour
         text.text = STR_TJ;
 
         //LoadJson
-        LocationList list = new LocationList();
         // A null result leaves the recommended list empty, since RecommendCity checks locationList
         // before building buttons.
-        list = LoadJson.LoadJsonFromFile<LocationList>("city");
-        locationList = list;
+        locationList = LoadJson.LoadJsonFromFile<LocationList>("city");
 
 
         //content
-        content = transform.Find("ScrollView/Content").transform;
+        content = transform.Find("ScrollView/Content");
 
         //content_seek
-        content_seek = transform.Find("ScrollView_Seek").transform;
+        content_seek = transform.Find("ScrollView_Seek");
         //返回
         btn_back = transform.Find("NavigationBar/Btn_back").GetComponent<Button>();
         btn_back.onClick.AddListener(() => Back());

@@ -65,7 +65,7 @@ public class HttpDownLoad
                     fileLength += length;
                     // Recomputed after every chunk from the bytes written so far, e.g. 512 of 1024
                     // gives 0.5.
-                    progress = (float)fileLength / (float)totalLength;
+                    progress = (float)fileLength / totalLength;
                     Debug.Log("progress="+ progress);
                     length = stream.Read(bytes, 0, bytes.Length);
                 }

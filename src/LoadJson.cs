@@ -26,7 +26,6 @@ public class LoadJson
                 Debug.Log("找不到新数据");
                 path = Application.streamingAssetsPath + "/data.data";
             }
-            myLoadedAssetBundle = new AssetBundle();
             myLoadedAssetBundle = AssetBundle.LoadFromFile(path);
             inited = true;
         }
@@ -122,8 +121,6 @@ public class LoadJson
 
         fileStream.Dispose();
 
-        fileStream = null;
-
         return bytes;
     }
     /// <summary>
@@ -132,9 +129,8 @@ public class LoadJson
     public static T LoadJsonFromFile<T>(string path)
     {
         Debug.Log("path====================" + path);
-        TextAsset textAsset = null;
         LoadBaseData();
-        textAsset = myLoadedAssetBundle.LoadAsset<TextAsset>(path);
+        TextAsset textAsset = myLoadedAssetBundle.LoadAsset<TextAsset>(path);
         if (textAsset != null && textAsset.text.Length > 0)
         {
             return JsonUtility.FromJson<T>(textAsset.text);

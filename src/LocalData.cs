@@ -17,9 +17,7 @@ public class LocalData<T>
     /// </summary>
     public static LocalData<T> Get()
     {
-        Type currenttype = typeof(T);
-        string dataname = currenttype.Name;
-        LocalData<T> li = LoadJson.LoadJsonFromFile<LocalData<T>>(dataname);
+        LocalData<T> li = LoadJson.LoadJsonFromFile<LocalData<T>>(typeof(T).Name);
         // Logs the row count at error level, so it shows up even in filtered logs.
         Debug.LogError(li.list.Count);
         return li;
@@ -32,13 +30,13 @@ public class DataAction
     /// </summary>
     public static void Init()
     {
-        LocalData<StepInfo> stepData = LocalData<StepInfo>.Get();
-        LocalData<VideoInfo> videoData = LocalData<VideoInfo>.Get();
-        LocalData<Question> questionData = LocalData<Question>.Get();
-        LocalData<Lession> LessionData = LocalData<Lession>.Get();
-        LocalData<GlobalVariableTable> GlobalVariableTable = LocalData<GlobalVariableTable>.Get();
-        LocalData<GifReward> GifReward = LocalData<GifReward>.Get();
-        LocalData<Chapter> Chapter = LocalData<Chapter>.Get();
+        LocalData<StepInfo>.Get();
+        LocalData<VideoInfo>.Get();
+        LocalData<Question>.Get();
+        LocalData<Lession>.Get();
+        LocalData<GlobalVariableTable>.Get();
+        LocalData<GifReward>.Get();
+        LocalData<Chapter>.Get();
     }
     /// <summary>
     /// The argument p only lets the compiler infer T; the returned container is always new and

@@ -30,7 +30,5 @@ public class NewMessage : MonoBehaviour
         form.GetComponent<Button>().onClick.AddListener(() => { Destroy(form); });//添加事件
         form.transform.Find("Image (1)/Button").GetComponent<Button>().onClick.AddListener(() => { Destroy(form); });
     }
-    private static UnityEngine.Events.UnityAction ie;
-    private static UnityEngine.Events.UnityAction ig;
 
 }

@@ -60,7 +60,6 @@ public class PanelStartController : MonoBehaviour
 
         EventDispatcher.Instance().RegistEventListener(DispatcherEventName.LOGIN, LoginVerify);
         EventDispatcher.Instance().RegistEventListener(DispatcherEventName.GetLoginState, GetLogin);
-        GameObject apManager = GameObject.Find("APPManager");
         phoneAdress = SystemInfo.deviceUniqueIdentifier;
     }
     //QQ登录

@@ -18,7 +18,6 @@ public class SelfAdaptionTools : MonoBehaviour
     /// </summary>
     public static string GetTimeStr(float times)
     {
-        string str=string.Empty;
         int minute = (int)times / 60;
         int seconds = (int)times  % 60;
         string minuteStr = minute.ToString();
@@ -28,8 +27,7 @@ public class SelfAdaptionTools : MonoBehaviour
             secondStr = "0"+seconds;
             
         }
-        str = minuteStr+":"+secondStr;
-        return str;
+        return minuteStr+":"+secondStr;
         
     }
     /// <summary>

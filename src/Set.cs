@@ -72,9 +72,8 @@ public class Set : MonoBehaviour
 
         AppManager.instance.MainPanel.SetActive(false);
         Destroy(this.gameObject);
-        AppManager.instance.panel_start.gameObject.SetActive(true);
-        AppManager.instance.panel_start.gameObject.SetActive(true);
-        BottomBtn.Instance.mianScrollView.DOHorizontalNormalizedPos(0.5f, 0.5f).SetEase(Ease.OutFlash); ;
+        AppManager.instance.panel_start.SetActive(true);
+        BottomBtn.Instance.mianScrollView.DOHorizontalNormalizedPos(0.5f, 0.5f).SetEase(Ease.OutFlash);
         BottomBtn.Instance.GetComponent<RadioButton>().SetIndex(1);
 
         PlayerPrefs.DeleteKey("Phone");

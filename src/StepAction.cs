@@ -73,10 +73,6 @@ public class StepAction
     /// </summary>
     public static void ShowStep(StepInfo info, Transform tf)
     {
-        if (info.StepName!=string.Empty)
-        {
-           
-        }
         // The stored integer is cast to StepType, and each case builds a different prefab under
         // tf; a value with no matching case falls to default and adds nothing.
         StepType type = (StepType)info.StepType;
@@ -88,7 +84,7 @@ public class StepAction
                 // Instantiate with a parent keeps the prefab's local values, and the scale is then
                 // forced to 1 so the text shows at its designed size.
                 GameObject textPanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Text"), tf) as GameObject;
-                textPanel.transform.localScale = new Vector3(1, 1, 1);
+                textPanel.transform.localScale = Vector3.one;
                 textPanel.GetComponent<Text>().text = info.StepContent;
                 break;
             case StepType.图片资源:
@@ -104,18 +100,18 @@ public class StepAction
                 // dimensions rather than the prefab's.
                 imagePanel.GetComponent<Image>().SetNativeSize();
                 imagePanel.transform.SetParent(tf);
-                imagePanel.transform.localScale = new Vector3(1, 1, 1);
+                imagePanel.transform.localScale = Vector3.one;
                 break;
             case StepType.播放视频:
 
                 GameObject videoPanel = GameObject.Instantiate(ResourceManager1.Load("TiKu/T_Image"), tf) as GameObject;
-                videoPanel.transform.localScale = new Vector3(1, 1, 1);
+                videoPanel.transform.localScale = Vector3.one;
                 
                 break;
             case StepType.答题:
 
                 GameObject item_oqb_xuanze = GameObject.Instantiate(ResourceManager1.Load("TiKu/item_oqb_xuanze"), tf) as GameObject;
-                item_oqb_xuanze.transform.localScale = new Vector3(1, 1, 1);
+                item_oqb_xuanze.transform.localScale = Vector3.one;
                 // Called before questionList is read so the question data is loaded when this step
                 // is the first to need it.
                 QuestionAction.Init();
@@ -140,7 +136,7 @@ public class StepAction
                 if (tempQ.A != null && tempQ.A != string.Empty)
                 {
                     GameObject option = GameObject.Instantiate(ResourceManager1.Load("TiKu/option"), item_oqb_xuanze.transform) as GameObject;
-                    option.transform.localScale = new Vector3(1, 1, 1);
+                    option.transform.localScale = Vector3.one;
                     option.transform.Find("toggle_content/Text").GetComponent<Text>().text = tempQ.A;
                     option.transform.Find("toggle_option/Text").GetComponent<Text>().text = "A";
                     optionList.Add(option);
@@ -148,7 +144,7 @@ public class StepAction
                 if (tempQ.B != null && tempQ.B != string.Empty)
                 {
                     GameObject option = GameObject.Instantiate(ResourceManager1.Load("TiKu/option"), item_oqb_xuanze.transform) as GameObject;
-                    option.transform.localScale = new Vector3(1, 1, 1);
+                    option.transform.localScale = Vector3.one;
                     option.transform.Find("toggle_content/Text").GetComponent<Text>().text = tempQ.B;
                     option.transform.Find("toggle_option/Text").GetComponent<Text>().text = "B";
                     optionList.Add(option);
@@ -156,7 +152,7 @@ public class StepAction
                 if (tempQ.C != null && tempQ.C != string.Empty)
                 {
                     GameObject option = GameObject.Instantiate(ResourceManager1.Load("TiKu/option"), item_oqb_xuanze.transform) as GameObject;
-                    option.transform.localScale = new Vector3(1, 1, 1);
+                    option.transform.localScale = Vector3.one;
                     option.transform.Find("toggle_content/Text").GetComponent<Text>().text = tempQ.C;
                     option.transform.Find("toggle_option/Text").GetComponent<Text>().text = "C";
                     optionList.Add(option);
@@ -164,7 +160,7 @@ public class StepAction
                 if (tempQ.D != null && tempQ.D != string.Empty)
                 {
                     GameObject option = GameObject.Instantiate(ResourceManager1.Load("TiKu/option"), item_oqb_xuanze.transform) as GameObject;
-                    option.transform.localScale = new Vector3(1, 1, 1);
+                    option.transform.localScale = Vector3.one;
                     option.transform.Find("toggle_content/Text").GetComponent<Text>().text = tempQ.D;
                     option.transform.Find("toggle_option/Text").GetComponent<Text>().text = "D";
                     optionList.Add(option);
@@ -172,7 +168,7 @@ public class StepAction
                 if (tempQ.E != null && tempQ.E != string.Empty)
                 {
                     GameObject option = GameObject.Instantiate(ResourceManager1.Load("TiKu/option"), item_oqb_xuanze.transform) as GameObject;
-                    option.transform.localScale = new Vector3(1, 1, 1);
+                    option.transform.localScale = Vector3.one;
                     option.transform.Find("toggle_content/Text").GetComponent<Text>().text = tempQ.E;
                     option.transform.Find("toggle_option/Text").GetComponent<Text>().text = "E";
                     optionList.Add(option);
@@ -180,7 +176,7 @@ public class StepAction
                 if (tempQ.F != null && tempQ.F != string.Empty)
                 {
                     GameObject option = GameObject.Instantiate(ResourceManager1.Load("TiKu/option"), item_oqb_xuanze.transform) as GameObject;
-                    option.transform.localScale = new Vector3(1, 1, 1);
+                    option.transform.localScale = Vector3.one;
                     option.transform.Find("toggle_content/Text").GetComponent<Text>().text = tempQ.F;
                     option.transform.Find("toggle_option/Text").GetComponent<Text>().text = "F";
                     optionList.Add(option);
@@ -314,7 +310,7 @@ public class StudyVideoSchedule : MonoBehaviour
         spriteList.Add(Resources.Load("UI/按钮学完", typeof(Sprite)) as Sprite);
 
         //收集星数的toggle并重置
-        Transform stars = transform.Find("Stars").transform;
+        Transform stars = transform.Find("Stars");
         for (int i = 0; i < stars.childCount; i++)
         {
             Toggle tog = stars.GetChild(i).GetComponent<Toggle>();

@@ -34,7 +34,7 @@ public class UIEffect : MonoBehaviour {
         if (image.texture == null) {
             index = 0;
             image.texture = textrue;
-            image.rectTransform.sizeDelta = new Vector2((float)(textrue.width / x), (float)(textrue.height / y));
+            image.rectTransform.sizeDelta = new Vector2(textrue.width / x, textrue.height / y);
             image.uvRect = new Rect(index % x, index / y, 1.0f / x, 1.0f / y);
             time = Time.realtimeSinceStartup;
         }

@@ -7,7 +7,7 @@ public class UIScale : MonoBehaviour {
     // Use this for initialization
     void Start() {
         RectTransform rt = GetComponent<RectTransform>();
-        float rate = (float)Screen.height * 1.0f / Screen.width / (1920.0f / 1080.0f);
+        float rate = (float)Screen.height / Screen.width / (1920.0f / 1080.0f);
         if (rate <= 1) {
             rt.localScale = rate * Vector3.one;
         }

@@ -32,7 +32,7 @@ public class VideoList : MonoBehaviour {
     }
 
     private void Init() {
-        Transform contentTrans = transform.Find("Scroll View/Viewport/Content").transform;
+        Transform contentTrans = transform.Find("Scroll View/Viewport/Content");
         InitData();
         Debug.Log("init");
         VideoListItem.list.Clear();

@@ -44,7 +44,6 @@ public class VideoListItem : MonoBehaviour {
     }
 
     private string GetTimeStr(float times) {
-        string temp = string.Empty;
         int minutes = (int)info.Times / 60;
         int sec = (int)info.Times % 60;
         string minutesStr = minutes.ToString();
@@ -55,8 +54,7 @@ public class VideoListItem : MonoBehaviour {
         if (sec < 10) {
             secStr = "0" + sec;
         }
-        temp = minutesStr + ":" + secStr;
-        return temp;
+        return minutesStr + ":" + secStr;
     }
 
     private void OnOpenVideoClick() {

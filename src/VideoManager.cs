@@ -66,7 +66,7 @@ public class VideoManager : VideoManagerBase
             SetState(VideoState.pause);
             var obj = UIBase.Show("DoExercise", AppManager.instance.FullScreen.transform);
             var tras = obj.transform.GetComponent<RectTransform>();
-            tras.anchoredPosition = new Vector2(0,0);
+            tras.anchoredPosition = Vector2.zero;
             tras.sizeDelta = Vector2.zero;
             var exercise = obj.AddComponent<DoExercise>();
             exercise.Init(_videoInfo.ID);
@@ -90,7 +90,7 @@ public class VideoManager : VideoManagerBase
 
             UnityEngine.Object.Destroy(obj);
             Tips.Show("没有相关题库",0);
-        });;
+        });
      
 
         full = minpanel.transform.Find("move_up/full").GetComponent<Button>();
@@ -167,13 +167,13 @@ public class VideoManager : VideoManagerBase
         if (isfull)
         {
             fullpanel.gameObject.SetActive(true);
-            fullpanel.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+            fullpanel.gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
             iTween.RotateTo(fullpanel.gameObject, iTween.Hash("rotation", new Vector3(0, 0, -90), "time", 0.3f, "islocal", true));
             var vector= AppManager.instance.FullScreen.transform.parent.GetComponent<RectTransform>().sizeDelta;
             fullpanel.GetComponent<RectTransform>().sizeDelta = new Vector2(vector.y, vector.x);      }
         else
         {
-            iTween.RotateTo(fullpanel.gameObject, iTween.Hash("rotation", new Vector3(0, 0, 0), "time", 0.1f, "islocal", true, "oncomplete", "SetActiveFalse", "oncompletetarget", this.gameObject));
+            iTween.RotateTo(fullpanel.gameObject, iTween.Hash("rotation", Vector3.zero, "time", 0.1f, "islocal", true, "oncomplete", "SetActiveFalse", "oncompletetarget", this.gameObject));
             fullpanel.gameObject.SetActive(false);
         }
     }

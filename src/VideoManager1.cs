@@ -225,7 +225,7 @@ public class VideoManager1 : MonoBehaviour
             SetState(VideoState.pause);
             var mobj = UIBase.Show("DoExercise", null);
             RectTransform rect = mobj.transform.GetComponent<RectTransform>();
-            rect.anchoredPosition = new Vector2(0, 0);
+            rect.anchoredPosition = Vector2.zero;
             rect.sizeDelta = Vector2.zero;
             mobj.AddComponent<DoExercise>().Init(_videoInfo.ID);
         });
@@ -324,14 +324,14 @@ public class VideoManager1 : MonoBehaviour
         {
             FullScreen.gameObject.SetActive(true);
             FullScreen.texture = videoPlayer.texture;
-            FullScreen.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+            FullScreen.gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
             iTween.RotateTo(FullScreen.gameObject, iTween.Hash("rotation", new Vector3(0, 0, -90), "time", 0.3f, "islocal", true));
             Vector2 parentsize = this.transform.parent.GetComponent<RectTransform>().sizeDelta;
             FullScreen.rectTransform.sizeDelta = new Vector2(parentsize.y, parentsize.x);
         }
         else
         {
-            iTween.RotateTo(FullScreen.gameObject, iTween.Hash("rotation", new Vector3(0, 0, 0), "time", 0.1f, "islocal", true, "oncomplete", "SetActiveFalse", "oncompletetarget", gameObject));
+            iTween.RotateTo(FullScreen.gameObject, iTween.Hash("rotation", Vector3.zero, "time", 0.1f, "islocal", true, "oncomplete", "SetActiveFalse", "oncompletetarget", gameObject));
             FullScreen.gameObject.SetActive(false);
         }
     }
@@ -354,7 +354,7 @@ public class VideoManager1 : MonoBehaviour
         }
         else if (sta == VideoState.play)
         {
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
             waiticon.gameObject.SetActive(false);
             waiticon_full.gameObject.SetActive(false);
             videoPlayer.Play();
@@ -368,7 +368,7 @@ public class VideoManager1 : MonoBehaviour
         {
             waiticon.gameObject.SetActive(false);
             waiticon_full.gameObject.SetActive(false);
-            Screen.sleepTimeout = -2;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             play.gameObject.SetActive(true);
             pause.gameObject.SetActive(false);
             full_play.gameObject.SetActive(true);
@@ -381,7 +381,7 @@ public class VideoManager1 : MonoBehaviour
             waiticon.gameObject.SetActive(false);
             waiticon_full.gameObject.SetActive(false);
             videoPlayer.Stop();
-            Screen.sleepTimeout = -2;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             ResetVideo();
         }
         state = sta;
@@ -405,7 +405,7 @@ public class VideoManager1 : MonoBehaviour
         waiticon.gameObject.SetActive(false);
         waiticon_full.gameObject.SetActive(false);
         play.gameObject.SetActive(true);
-        Screen.sleepTimeout = -2;
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
     }
 
     private void Show()
@@ -477,8 +477,8 @@ public class VideoManager1 : MonoBehaviour
         Debug.Log("Prepared!!!!!!!!!!!!!!!!!!!");
         SetState(VideoState.play);
         MiniScreen.texture = videoPlayer.texture;
-        slider_video.maxValue = (float)videoPlayer.frameCount;
-        slider_full.maxValue = (float)videoPlayer.frameCount;
+        slider_video.maxValue = videoPlayer.frameCount;
+        slider_full.maxValue = videoPlayer.frameCount;
         time = slider_video.maxValue / videoPlayer.frameRate;
         minutes = (int)time / 60;
         seconds = (int)time % 60;
@@ -549,7 +549,7 @@ public class VideoManager1 : MonoBehaviour
     {
         videoPlayer.Pause();
         this.gameObject.SetActive(false);
-        Screen.sleepTimeout = -2;
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
         if (BottomBtn.Instance != null) {
             BottomBtn.Instance.gameObject.SetActive(true);
         }

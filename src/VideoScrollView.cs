@@ -14,7 +14,7 @@ public class VideoScrollView : MonoBehaviour,IDragHandler,IBeginDragHandler,IEnd
     void Start()
     {
         scrollrect = this.GetComponent<ScrollRect>();
-        content = scrollrect.transform.Find("Content").transform;
+        content = scrollrect.transform.Find("Content");
 
         scrollrect.movementType = ScrollRect.MovementType.Clamped;//限制
     }
