@@ -1,5 +1,5 @@
 /*
- * Jobs 5, 6 and 8 to 11: register, forgotten password, QQ and WeChat, the profile and GPS.
+ * Register, forgotten password, QQ and WeChat, the profile and GPS.
  */
 using System.Collections.Generic;
 using UnityEngine;

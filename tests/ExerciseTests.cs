@@ -1,5 +1,5 @@
 /*
- * Jobs 17 to 19: exercises, the question bank and the treasure box, from the home page.
+ * Exercises, the question bank and the treasure box, from the home page.
  */
 using System.Text.RegularExpressions;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * Job 25: the app's library calls that no screen reaches, each run once as a caller would.
+ * The app's library calls that no screen reaches, each run once as a caller would.
  */
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 /*
- * Jobs 1 to 4, 7, 23 and 24: start, phone logins, switching pages, the agreement, the back key and
- * server messages, typed at the app as the player does.
+ * Start, phone logins, switching pages, the agreement, the back key and server messages, typed
+ * at the app as the player does.
  */
 using UnityEngine;
 using Xunit;

@@ -1,6 +1,5 @@
 /*
- * Jobs 12 to 15, 20 and 21: the main panel's tabs, home page, material page, practice page and
- * settings.
+ * The main panel's tabs, home page, material page, practice page and settings.
  */
 using System.Linq;
 using UnityEngine;

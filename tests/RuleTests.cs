@@ -1,5 +1,5 @@
 /*
- * The rules the jobs rest on, through the app's own code.
+ * The rules the screens rest on, through the app's own code.
  */
 using System.Collections.Generic;
 using System.IO;

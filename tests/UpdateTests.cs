@@ -1,5 +1,5 @@
 /*
- * Jobs 1 and 22: the update check against the update server stand-in.
+ * The update check against the update server stand-in.
  */
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,5 @@
 /*
- * Job 16: playing videos from the material and home pages through the MediaPlayer stand-in.
+ * Playing videos from the material and home pages through the MediaPlayer stand-in.
  */
 using RenderHeads.Media.AVProVideo;
 using System.Text.RegularExpressions;
