@@ -17,7 +17,7 @@ public class PanelMainController : MonoBehaviour
     public static PanelMainController Instance;
 
     [HideInInspector]
-    public GameObject subjestss;
+    public GameObject subjects;
     [HideInInspector]
     public GameObject courses;
     [HideInInspector]
@@ -37,7 +37,7 @@ public class PanelMainController : MonoBehaviour
         btn_return = transform.Find("Button_return").GetComponent<Button>();
         bm = transform.Find("Menus").GetComponent<ButtonMenu>();
 
-        subjestss = transform.Find("Scroll View_Subjects").gameObject;
+        subjects = transform.Find("Scroll View_Subjects").gameObject;
         courses = transform.Find("Scroll View_course").gameObject;
         levels = transform.Find("Scroll View_level").gameObject;
 
@@ -63,7 +63,7 @@ public class PanelMainController : MonoBehaviour
         else if (courses.activeSelf)
         {
             courses.SetActive(false);
-            subjestss.SetActive(true);
+            subjects.SetActive(true);
         }
         else
         {

@@ -16,7 +16,7 @@ public class PanelStartController : MonoBehaviour
     public Button btn_protocol;
     public Button btn_change;
     public InputField if_account;
-    public InputField if_passwors;
+    public InputField if_password;
 
     float loginClickTime = 0;
     private string m_weixinCode;
@@ -29,7 +29,7 @@ public class PanelStartController : MonoBehaviour
         login_shouJi = transform.Find("Button_Login").GetComponent<Button>();
         btn_register = transform.Find("Button_register").GetComponent<Button>();
         if_account = transform.Find("InputField_phone").GetComponent<InputField>();
-        if_passwors = transform.Find("InputField_password").GetComponent<InputField>();
+        if_password = transform.Find("InputField_password").GetComponent<InputField>();
         btn_protocol = transform.Find("TextBtn").GetComponent<Button>();
         btn_forget = transform.Find("Button_forget").GetComponent<Button>();
         btn_change = transform.Find("Button_change").GetComponent<Button>();
@@ -138,10 +138,10 @@ public class PanelStartController : MonoBehaviour
     //手机登录验证
     public void ShouJiLogin()
     {
-        if (if_account.text != string.Empty && if_passwors.text != string.Empty)
+        if (if_account.text != string.Empty && if_password.text != string.Empty)
         {
             Debug.Log("账号  ：" + if_account.text);
-            ServerEvent.ShouJiLogin(if_account.text, if_passwors.text, "1", null);
+            ServerEvent.ShouJiLogin(if_account.text, if_password.text, "1", null);
         }
         else
         {

@@ -556,7 +556,7 @@ public class Subjects : MonoBehaviour
     {
         // Switches the main panel from the subject list to the course list by swapping which of
         // the two objects is active.
-        PanelMainController.Instance.subjestss.SetActive(false);
+        PanelMainController.Instance.subjects.SetActive(false);
         PanelMainController.Instance.courses.SetActive(true);
     }
     void Update()
